@@ -1,0 +1,331 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Windows;
+using Newtonsoft.Json.Linq;
+using SyveTo.Common.UI;
+using SyveTo.Common.UI.Panes.UI;
+using SyveTo.EndPoints;
+using Microsoft.Office.Interop.Excel;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using DataGrid = System.Windows.Controls.DataGrid;
+using Window = System.Windows.Window;
+using Action = System.Action;
+
+namespace SyveTo.Excel.Panes {
+  /// <summary>
+  /// Interaction logic for PreviewVarSMS.xaml
+  /// </summary>
+  public partial class PreviewVarSMS : Window, INotifyPropertyChanged {
+    public PreviewVarSMS(string message, string numbersKey, int phoneNumbersColumn, bool All) {
+      LangueFlag.Instace.BindToWindow(this, "معاينة الرسالة", "Preview Messages");
+
+      this.message = message;
+      this.numbersKey = numbersKey;
+      // Callers pass a zero-based column index; Excel cells are one-based.
+      this.phoneNumbersColumn = phoneNumbersColumn + 1;
+      DataContext = this;
+
+      InitializeComponent();
+      lstView.ItemsSource = Items;
+      // The sheet is read on a worker thread, so UI changes go through Exts.DispatchAction. Any
+      // failure is swallowed, and the wait overlay is always faded out.
+      Loaded += (a, b) => new Thread(() => {
+
+        Exts.Fade(gdWait, true, 0);
+        try {
+          if(All)
+            sendsmsmain();
+          else
+            sendsmsmain2();
+        } catch {
+        } finally {
+          Exts.Fade(gdWait, false, 0);
+        }
+      }).Start();
+
+      // Aborts an in-flight bulk send when the window closes.
+      Closing += (a, b) => {
+        if(runningSend != null)
+          runningSend.Abort();
+      };
+
+    }
+
+    private string message;
+
+
+    public ObservableCollection<Item> Items = new ObservableCollection<Item>();
+    public List<JObject> Vars = new List<JObject>();
+    private int phoneNumbersColumn;
+    private string numbersKey;
+    private Api.Result<SendVarSmsRes> runningSend;
+
+    private void sendsmsmain() {
+      try {
+
+        dynamic sheet = Globals.ThisAddIn.Application.ActiveSheet;
+
+        int numberOfRows = sheet.Cells.SpecialCells(XlCellType.xlCellTypeLastCell).Row;
+        int numberOfCools = sheet.Cells.SpecialCells(XlCellType.xlCellTypeLastCell).Column;
+
+        // Row 1 holds the headers used as placeholder names, so data starts at row 2. The scan
+        // stops at the last used row or at row 300000, whichever comes first.
+        for(int x = 2; x <= 300000; x++) {
+          if(x > numberOfRows) break;
+
+          dynamic phonesCell = sheet.Cells[x, phoneNumbersColumn];
+
+          string msg = message;
+          JObject jobj = new JObject();
+          for(int i = 1; i <= numberOfCools; i++) {
+            try {
+              dynamic messageHeaderCell = sheet.Cells[1, i];
+              string messageHeader = (messageHeaderCell.Value ?? "").ToString();
+              // A header "Name" gives the placeholder "{Name}". Replace consumes every occurrence,
+              // so with duplicate headers the first column fills the preview while the last column
+              // wins in jobj.
+              string mustRemove = string.Format("{{{0}}}", messageHeader);
+              dynamic templCell = sheet.Cells[x, i];
+              string temp = (templCell.Value ?? "").ToString();
+              msg = msg.Replace(mustRemove, temp);
+              // The raw value per header is what gets sent. The substituted msg only feeds the
+              // preview.
+              jobj[messageHeader] = temp;
+            } catch (Exception e) {
+              continue;
+            }
+          }
+          string phone = "";
+          try {
+            phone = (phonesCell.Value ?? "").ToString();
+          } catch (Exception e2) {
+          }
+          AddToView(phone, msg);
+          Vars.Add(jobj);
+        }
+      } catch(Exception e) {
+      }
+    }
+
+    private void ShowNote() {
+      lblFirst10Shown.Visibility = Visibility.Visible;
+    }
+
+    /// <summary>
+    /// Only the first ten rows are previewed; Vars still receives every row.
+    /// </summary>
+    private void AddToView(string number, string message) {
+      Exts.DispatchAction(this, () => {
+        if(Items.Count < 10)
+          Items.Add(new Item(number, message));
+        else
+          ShowNote();
+      });
+    }
+
+    private void sendsmsmain2() {
+      try {
+        Range sel = Globals.ThisAddIn.Application.Selection as Range;
+
+        dynamic sheet = Globals.ThisAddIn.Application.ActiveSheet;
+
+        int numberOfRows = sheet.Cells.SpecialCells(XlCellType.xlCellTypeLastCell).Row;
+        int numberOfCools = sheet.Cells.SpecialCells(XlCellType.xlCellTypeLastCell).Column;
+
+        // A row's cells are enumerated one after another, so comparing with the previous row reads
+        // each selected row once.
+        int preVal = -1;
+        foreach(Range item in sel.Cells) {
+          int val = item.Row;
+          if(val == preVal) continue;
+          preVal = val;
+          int val2 = item.Column;
+          int x = val;
+          // Rows past the last used cell hold no data.
+          if(x > numberOfRows) break;
+          JObject jobj = new JObject();
+          dynamic phonesCell = sheet.Cells[x, phoneNumbersColumn];
+
+          string msg = message;
+
+          for(int i = 1; i <= numberOfCools; i++) {
+            try {
+              dynamic messageHeaderCell = sheet.Cells[1, i];
+              string messageHeader = (messageHeaderCell.Value ?? "").ToString();
+              string mustRemove = string.Format("{{{0}}}", messageHeader);
+              dynamic templCell = sheet.Cells[x, i];
+              string temp = (templCell.Value ?? "").ToString();
+              msg = msg.Replace(mustRemove, temp);
+              jobj[messageHeader] = temp;
+            } catch (Exception e) {
+              continue;
+            }
+          }
+          string phone = "";
+          try {
+            phone = (phonesCell.Value ?? "").ToString();
+          } catch (Exception e2) {
+          }
+          AddToView(phone, msg);
+          Vars.Add(jobj);
+        }
+      } catch(Exception e) {
+      }
+    }
+    #region Send Messages
+
+    private Sender _SelectedSender;
+
+    public event PropertyChangedEventHandler PropertyChanged;
+
+    private void btnCancel_Click(object sender, RoutedEventArgs e) {
+      Close();
+    }
+
+    private ObservableCollection<Sender> _Senders = new ObservableCollection<Sender>();
+    public ObservableCollection<Sender> Senders {
+      set {
+        _Senders = value;
+        if(PropertyChanged != null)
+          PropertyChanged(this, new PropertyChangedEventArgs("Senders"));
+      }
+      get { return _Senders; }
+    }
+
+    public Sender SelectedSender {
+      set {
+        _SelectedSender = value;
+        if(PropertyChanged != null)
+          PropertyChanged(this, new PropertyChangedEventArgs("SelectedSender"));
+      }
+      get {
+        return _SelectedSender;
+      }
+    }
+
+
+    /// <summary>
+    /// Hides the wait overlay at once rather than fading, so it never covers the message.
+    /// </summary>
+    private void ShowErrorMessage(string response) {
+      Exts.DispatchAction(this, () => {
+        gdWait.Visibility = Visibility.Hidden;
+        gdWait.Opacity = 0;
+        tbxMessage.Text = response;
+        Exts.Fade(gdMessage, true, 0);
+      });
+    }
+    private void btnSend_Click(object sender, RoutedEventArgs e) {
+      try {
+        // Sorted distinct headers are renamed to single letters: "Name","Phone" become "a","b".
+        // More than 52 distinct headers overruns letters and throws, which is caught below and
+        // shown as an error.
+        var mr = Vars.Select(n => ((IDictionary<string, JToken>)n).Keys).SelectMany(x => x).Distinct().OrderBy(x => x);
+        char[] letters =
+          Enumerable.Range(0, 26).Select(x => (char)('a' + x))
+          .Concat(Enumerable.Range(0, 26).Select(x => (char)('A' + x)))
+          .ToArray();
+
+        var mr2 = mr.Select((v, i) =>
+        letters[i].ToString());
+
+        // mapper[numbersKey] throws if the phone header is absent from the rows read; that is also
+        // reported through ShowErrorMessage.
+        var mapper = mr.Zip(mr2, (a, b) => new KeyValuePair<string, string>(a, b)).ToDictionary(x => x.Key, x => x.Value);
+
+        var overMe = Vars.Select(x => {
+          JObject res = new JObject();
+          foreach(var item in x) {
+            res[mapper[item.Key]] = item.Value;
+          }
+          return (object)res;
+        }).ToList();
+
+        // The template is rewritten to the short keys so "Hi {Name}" becomes "Hi {a}", matching
+        // the keys in data.
+        string template = this.message;
+        foreach(var item in mapper) {
+          template = template.Replace(string.Format("{{{0}}}", item.Key), string.Format("{{{0}}}", item.Value));
+        }
+
+        SendVarSmsReq req = new SendVarSmsReq() {
+          user = OfficeAppInstance.LoginInfo?.user,
+          pass = OfficeAppInstance.LoginInfo?.pass,
+          data = overMe,
+          message = string.Intern(new string((template??"").Where(x => x != '\r').ToArray() ?? new char[0])),
+          numbers_key = mapper[numbersKey],
+          sender_name = SelectedSender?.text
+        };
+
+        var sTime = DateTime.UtcNow;
+        Action<Exception> Error = (Exception error) => {
+          ShowErrorMessage(error != null ? error.ErrorMessage() : null);
+          Exts.Fade(gdWait, false, 0);
+        };
+        Exts.Fade(gdWait, true, 0);
+        using (OfficeAppInstance.AddErrorHandler(req, Error))
+        (runningSend = OfficeAppInstance.Api.SendVarSms(req).OnDone((err, res, str) => {
+
+          // Keeps the wait overlay up for at least about a second, even on a fast reply.
+          if((DateTime.UtcNow.Subtract(sTime).TotalSeconds) < 1)
+            Thread.Sleep(1000);
+          
+          string message = "";
+          // Code 999 means success. A text from SendVarSMSErros overrides the default success
+          // line.
+          if(err == null && res.code == 999) {
+            message = ErrorCodes.SendVarSMSErros.TryGetValue(999, out message) ? message : (isAr ? "تم ارسال الرسالة بنجاح" : "Messages Sent successfully");
+            message += "\r\n" + (isAr ? "عدد الرسائل المرسلة: " : "Sent Messages Count :") + res.messages_count;
+            message += "\r\n" + (isAr ? "التكلفة الاجمالية: " : "Total Cost :") + res.cost;
+            message += "\r\n" + (isAr ? "الرصيد المتبقي: " : "Remaining Balance :") + res.remained_balance;
+            // Close runs only when the user dismisses the result. Errors queue nothing, so the
+            // window stays open for another try.
+            MessageDissmissAction.Enqueue(() => Close());
+          } else {
+            if(err != null)
+              message = err.ErrorMessage();
+            else
+              message = ErrorCodes.SendVarSMSErros.TryGetValue(res.code, out message) ? message : Exts.AppendLine(isAr ? "حدث خطأ اثناء محاولة ارسالة الرسالة" : "An Error occurred while trying to send the message", res.msg);
+          }
+
+          Exts.DispatchAction(this, () => {
+            gdWait.Visibility = Visibility.Hidden;
+            gdWait.Opacity = 0;
+            ShowErrorMessage(message);
+          });
+        })).Start();
+      } catch(Exception ecx) {
+        ShowErrorMessage(ecx.ErrorMessage());
+      }
+
+    }
+
+    bool isAr {
+      get => LangueFlag.Instace.IsArabic;
+    }
+
+    private Queue<Action> MessageDissmissAction = new Queue<Action>();
+
+    private void btnDismissMessage_Click(object sender, RoutedEventArgs e) {
+      // Dequeue throws on an empty queue; that is ignored so the dialog still hides.
+      try { MessageDissmissAction.Dequeue()?.Invoke(); } catch{};
+      Exts.Fade(gdMessage, false, 0);
+    }
+    #endregion
+
+    private void btnRefreshSenders_Click(object sender, RoutedEventArgs e) {
+    }
+
+    public class Item {
+      public Item(string num, string msg) {
+        Number = num;
+        Text = msg;
+      }
+      public string Number { get; set; }
+      public string Text { get; set; }
+    }
+  }
+}
