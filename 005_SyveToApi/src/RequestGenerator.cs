@@ -10,13 +10,13 @@ namespace SyveTo.Api {
 	using Newtonsoft.Json;
 
 	public static class RequestGenerator {
-		static ConcurrentDictionary<MethodInfo, RequestVisitor> requestMethods = new ConcurrentDictionary<MethodInfo, RequestVisitor>();
+		static ConcurrentDictionary<Tuple<string, MethodInfo>, RequestVisitor> requestMethods = new ConcurrentDictionary<Tuple<string, MethodInfo>, RequestVisitor>();
 		static object DoBuild(string domain, Type interfaceType, object impl, object[] args, MethodInfo method) {
 			var m = method.GetInterfaceMethdoDeclaration(impl.GetType(), interfaceType);
 			var m2 = method.CopyGenerics(m);
 			var ps = m.GetParameters();
 			RequestVisitor visitor;
-			if (!requestMethods.TryGetValue(m2, out visitor)) {
+			if (!requestMethods.TryGetValue(Tuple.Create(domain, m2), out visitor)) {
 				var typeAttrs = interfaceType.GetCustomAttributes(true).EnumObject().Select(x => x as IRestAttribute).Where(x => x != null);
 				var methodAttrs = m.GetCustomAttributes(true).EnumObject().Select(x => x as IRestAttribute).Where(x => x != null);
 				var parametersAttrs = ps.Select(x => new { x, nv = x.GetCustomAttributes(true).EnumObject().Select(vv => vv as IRestAttribute).Where(vv => vv != null).ToList() });
@@ -31,7 +31,7 @@ namespace SyveTo.Api {
 				var values = attrDict.Select(x => x.Key).ToArray();
 				foreach (var i in values)
 					i.Accept(visitor);
-				requestMethods[m2] = visitor;
+				requestMethods[Tuple.Create(domain, m2)] = visitor;
 			}
 
 			var argumentDict = args.Zip(ps, (x, prm) => new KeyValuePair<ParameterInfo, object>(prm, x)).ToDictionary();

@@ -36,6 +36,7 @@ namespace SyveTo.Api {
 		}
 
 		public BinResult StartSync() {
+			if (error != null) return this;
 			try {
 				request.WriteBody();
 				var rep = request.Request.GetResponse();
@@ -79,7 +80,7 @@ namespace SyveTo.Api {
 		}
 
 		public Result Start() {
-			if (thread?.IsAlive != true)
+			if (error == null && thread?.IsAlive != true)
 				(thread = new Thread(() => {
 					try {
 						request.WriteBody();
@@ -133,7 +134,7 @@ namespace SyveTo.Api {
 		}
 
 		public Result<T> Start() {
-			if (thread?.IsAlive != true)
+			if (error == null && thread?.IsAlive != true)
 				(thread = new Thread(() => {
 					string str = null;
 					try {
