@@ -47,7 +47,7 @@ namespace SmsGateway
 		{
 			var account = new Account { User = user, Pass = pass, Name = user, Mobile = mobile, Balance = balance, Active = true };
 			if (!string.IsNullOrEmpty(sender))
-				account.Senders.Add(new Sender { text = sender, status = "active" });
+				account.Senders.Add(new Sender { text = sender, status = "Active" });
 			Accounts[user] = account;
 		}
 
@@ -288,7 +288,7 @@ namespace SmsGateway
 			if (fail != 0) return Answer<NewSenderRes>(fail);
 			if (req.sendertext == null || !Regex.IsMatch(req.sendertext, "^[A-Za-z0-9]{2,11}$")) return Answer<NewSenderRes>(-114);
 			if (account.Senders.Any(s => s.text == req.sendertext)) return Answer<NewSenderRes>(-113);
-			account.Senders.Add(new Sender { text = req.sendertext, status = "active" });
+			account.Senders.Add(new Sender { text = req.sendertext, status = "Active" });
 			return Answer<NewSenderRes>(Success);
 		}
 
@@ -312,7 +312,7 @@ namespace SmsGateway
 		{
 			var fail = Find(req, out var account, true);
 			if (fail != 0) return Answer<T>(fail);
-			if (account.Senders.All(s => s.text != sender || s.status != "active")) return Answer<T>(-115);
+			if (account.Senders.All(s => s.text != sender || s.status != "Active")) return Answer<T>(-115);
 			var valid = messages.Where(m => ValidNumber(m.number)).ToList();
 			if (valid.Count == 0) return Answer<T>(-118);
 			var parts = valid.Sum(m => Parts(m.text));

@@ -262,6 +262,15 @@ namespace SyveTo.Common.UI
             }).Start();
         }
         /// <summary>
+        /// Depth-first pre-order: the item itself comes first, then each child subtree in order.
+        /// </summary>
+        public static System.Collections.Generic.IEnumerable<TS> Recurse<TS>(this TS k, Func<TS, System.Collections.Generic.IEnumerable<TS>> recurse) {
+            yield return k;
+            foreach (var i in recurse(k))
+                foreach (var j in i.Recurse(recurse))
+                    yield return j;
+        }
+        /// <summary>
         /// Null or a value of another type gives default.
         /// </summary>
         public static T As<T>(this object a) => a is T ? (T)a : default(T);

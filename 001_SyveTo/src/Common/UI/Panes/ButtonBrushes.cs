@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Media;
-using DevExpress.Mvvm.UI.Interactivity;
 using System.Windows.Input;
 using SyveTo.Common.UI;
 using System.Windows.Media.Animation;

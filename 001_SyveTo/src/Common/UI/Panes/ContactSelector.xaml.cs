@@ -204,7 +204,7 @@ namespace SyveTo.Common.UI.Panes
             }
         }
 
-        public static ItemGroup ToViewGroup(Group x)
+        public static ItemGroup ToViewGroup(SyveTo.EndPoints.Group x)
         {
             return new ItemGroup
             {

@@ -591,20 +591,3 @@ namespace SyveTo.Common.UI.Panes {
 		#endregion
 	}
 }
-namespace SyveTo.Common.UI.Panes {
-    using System;
-    using System.Linq;
-    using System.Windows;
-
-    internal static class Exts {
-        /// <summary>
-        /// Depth-first pre-order: the item itself comes first, then each child subtree in order.
-        /// </summary>
-        public static System.Collections.Generic.IEnumerable<TS> Recurse<TS>(this TS k, Func<TS, System.Collections.Generic.IEnumerable<TS>> recurse) {
-            yield return k;
-            foreach (var i in recurse(k))
-                foreach (var j in i.Recurse(recurse))
-                    yield return j;
-        }
-    }
-}
