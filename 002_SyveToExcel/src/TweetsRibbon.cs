@@ -21,6 +21,24 @@ namespace SyveTo.Excel
 {
     public partial class TweetsRibbon : RibbonBase, IOfficeApp
     {
+        static TweetsRibbon instance;
+        bool isInvalidVersion;
+        LoginResponse userInfo;
+
+        public System.Threading.SynchronizationContext Dispatcher { get; private set; }
+
+        /// <summary>
+        /// Runs on the UI thread when Excel shows the ribbon: this ribbon becomes the add-in's
+        /// Office app, and its labels follow the language flag from now on.
+        /// </summary>
+        private void TweetsRibbon_Load(object sender, RibbonUIEventArgs e)
+        {
+            instance = this;
+            Dispatcher = System.Threading.SynchronizationContext.Current ?? new WindowsFormsSynchronizationContext();
+            OfficeAppInstance.Instance = this;
+            LangueFlag.Instace.OnUpdate += isArabic => ChangeLanguage();
+        }
+
         public IEnumerable<OutlookContact> OutlookContacts()
         {
             yield break;

@@ -316,7 +316,27 @@ namespace SyveTo.Excel.Panes {
     }
     #endregion
 
+    /// <summary>
+    /// Reloads the senders as SendVarSMS does, keeping the chosen one when its text is still there.
+    /// </summary>
     private void btnRefreshSenders_Click(object sender, RoutedEventArgs e) {
+      var li = OfficeAppInstance.LoginInfo;
+      var req = new BaseReq() { pass = li.pass, user = li.user };
+      var btn_snd = sender as System.Windows.Controls.Button;
+      if(btn_snd != null) btn_snd.IsEnabled = false;
+      Action<Exception> error = (error_) => {
+        ShowErrorMessage(error_.ErrorMessage());
+        Exts.DispatchAction(this, () => { if(btn_snd != null) btn_snd.IsEnabled = true; });
+      };
+      using (OfficeAppInstance.AddErrorHandler(req, error))
+        OfficeAppInstance.Api.GetUserSender(req).OnDone((err, res, text) => {
+          if(err == null && res.code == 999) {
+            var old = SelectedSender;
+            Senders = new ObservableCollection<Sender>(res.senders);
+            SelectedSender = old == null ? null : res.senders.FirstOrDefault(x => x.text == old.text);
+          }
+          Exts.DispatchAction(this, () => { if(btn_snd != null) btn_snd.IsEnabled = true; });
+        }).Start();
     }
 
     public class Item {

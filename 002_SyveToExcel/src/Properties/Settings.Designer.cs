@@ -12,5 +12,20 @@ namespace SyveTo.Excel.Properties {
                 return defaultInstance;
             }
         }
+        
+        /// <summary>
+        /// The SMS gateway's base address. The default is the gateway stand-in on this machine.
+        /// </summary>
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:5080")]
+        public string ApiUrl {
+            get {
+                return ((string)(this["ApiUrl"]));
+            }
+            set {
+                this["ApiUrl"] = value;
+            }
+        }
     }
 }
