@@ -13,7 +13,6 @@ using System.Linq;
 using System.Threading;
 using SyveTo.Common.UI.Panes.UI;
 using System.Windows.Interop;
-using TweetsUtils;
 using Microsoft.Office.Tools.Ribbon;
 
 
@@ -21,6 +20,24 @@ namespace SyveTo.Word
 {
     public partial class TweetsWord : RibbonBase, global::SyveTo.Common.UI.IOfficeApp
     {
+        static TweetsWord instance;
+        bool isInvalidVersion;
+        LoginResponse userInfo;
+
+        public SynchronizationContext Dispatcher { get; private set; }
+
+        /// <summary>
+        /// Runs on the UI thread when Word shows the ribbon: this ribbon becomes the add-in's
+        /// Office app, and its labels follow the language flag from now on.
+        /// </summary>
+        private void TweetsWord_Load(object sender, RibbonUIEventArgs e)
+        {
+            instance = this;
+            Dispatcher = SynchronizationContext.Current ?? new WindowsFormsSynchronizationContext();
+            OfficeAppInstance.Instance = this;
+            LangueFlag.Instace.OnUpdate += isArabic => ChangeLanguage();
+        }
+
         public void OnShutDown()
         {
             try
