@@ -29,7 +29,7 @@ namespace SyveTo.Excel
 
         /// <summary>
         /// Runs on the UI thread when Excel shows the ribbon: this ribbon becomes the add-in's
-        /// Office app, and its labels follow the language flag from now on.
+        /// Office app, and its labels take the language flag now and follow it.
         /// </summary>
         private void TweetsRibbon_Load(object sender, RibbonUIEventArgs e)
         {
@@ -37,6 +37,7 @@ namespace SyveTo.Excel
             Dispatcher = System.Threading.SynchronizationContext.Current ?? new WindowsFormsSynchronizationContext();
             OfficeAppInstance.Instance = this;
             LangueFlag.Instace.OnUpdate += isArabic => ChangeLanguage();
+            ChangeLanguage();
         }
 
         public IEnumerable<OutlookContact> OutlookContacts()

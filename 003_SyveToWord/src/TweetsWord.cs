@@ -28,7 +28,7 @@ namespace SyveTo.Word
 
         /// <summary>
         /// Runs on the UI thread when Word shows the ribbon: this ribbon becomes the add-in's
-        /// Office app, and its labels follow the language flag from now on.
+        /// Office app, and its labels take the language flag now and follow it.
         /// </summary>
         private void TweetsWord_Load(object sender, RibbonUIEventArgs e)
         {
@@ -36,6 +36,7 @@ namespace SyveTo.Word
             Dispatcher = SynchronizationContext.Current ?? new WindowsFormsSynchronizationContext();
             OfficeAppInstance.Instance = this;
             LangueFlag.Instace.OnUpdate += isArabic => ChangeLanguage();
+            ChangeLanguage();
         }
 
         public void OnShutDown()

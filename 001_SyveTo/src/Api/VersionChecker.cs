@@ -79,7 +79,7 @@ namespace SyveTo.Api
                                 }
                             }
 
-                            if (!isActiveVersion && hasUpdate)
+                            if (!isActiveVersion || hasUpdate)
                             {
                                 if (hasUpdate)
                                     OfficeAppInstance.ShowNeedUpdate(activeURL, !isActiveVersion);

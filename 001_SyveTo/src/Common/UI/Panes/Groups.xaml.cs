@@ -51,6 +51,7 @@ namespace SyveTo.Common.UI.Panes
                 this.Items.Add(unSorted);
             
             this.DataContext = ViewModelSource.Create<GroupsViewModel>();
+            this.ViewModel.SetExportText(isAr);
 
             this.Loaded += (a, c) =>
             {

@@ -173,11 +173,12 @@ namespace SyveTo.Common.UI.Panes
                     // The first remaining row is the header. Its cells become the column choices,
                     // and every later row is data.
                     ViewModel.Columns = data.FirstOrDefault()?.Select(x => new UI.Ref<string>(x)).ToList();
-                    ViewModel.Data = data.Skip(1).ToList();
                     // By default the name comes from the first column and the mobile from the
-                    // second. With a single column there is no mobile default.
+                    // second. With a single column there is no mobile default. Data is handed
+                    // over after both, so neither selection builds the list alone.
                     ViewModel.SelectedNameColumn = ViewModel.Columns?.FirstOrDefault();
                     ViewModel.SelectedMobileColumn = ViewModel.Columns?.Skip(1)?.FirstOrDefault();
+                    ViewModel.Data = data.Skip(1).ToList();
                     // Builds the contact list once for the default columns. After this, changes to
                     // either selection rebuild it through OnSelectedNameMobileColumnChanged.
                     ViewModel_OnSelectedNameMobileColumnChanged();

@@ -223,7 +223,7 @@ namespace SyveTo.Common.UI.Panes
             using (OfficeAppInstance.AddErrorHandler(req, erroAct))
             OfficeAppInstance.Api.GetUserSender(req).OnDone((err, res, text) =>
             {
-                var defErrorMessage = Exts.AppendLine(isAr ? "حدث خطأ عند محاولة تحديث قائمة المرسلين" : "An error occurred while trying to refresh sender names", res.msg);
+                var defErrorMessage = Exts.AppendLine(isAr ? "حدث خطأ عند محاولة تحديث قائمة المرسلين" : "An error occurred while trying to refresh sender names", res?.msg);
                 // A code of 999 means success for every request in this pane.
                 if (err == null && res.code == 999)
                 {
@@ -391,7 +391,7 @@ namespace SyveTo.Common.UI.Panes
                     }
                     else
                     {
-                        var defaultErrorMessage = Exts.AppendLine((!isAr ? "An error occurred while trying to send the message" : "حدث خطأ اثناء محاولة ارسال الرسالة"), res.msg);
+                        var defaultErrorMessage = Exts.AppendLine((!isAr ? "An error occurred while trying to send the message" : "حدث خطأ اثناء محاولة ارسال الرسالة"), res?.msg);
                         string message = "";
                         if (err != null) message = Exts.ErrorMessage(err);
                         else message = ErrorCodes.SendSMSErrorCodes.TryGetValue(res.code, out message) ? message : defaultErrorMessage;
