@@ -2,6 +2,7 @@
 // paths that SyveToApi names, bound to the address given by --urls (loopback by default).
 using System;
 using System.Linq;
+using System.Text;
 using System.Text.Json;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
@@ -83,7 +84,8 @@ namespace SmsGateway
 					var (code, sheet) = gateway.GroupSheet(req);
 					if (code != Gateway.Success)
 						return Results.Json(new BaseResponse { code = code, msg = "failed" }, (JsonSerializerOptions)null, null, code == -114 ? 404 : 401);
-					return Results.Text(sheet, "application/vnd.ms-excel");
+					// UTF-16 little-endian with its byte order mark, the text encoding Excel recognises by itself.
+					return Results.Bytes(Encoding.Unicode.GetPreamble().Concat(Encoding.Unicode.GetBytes(sheet)).ToArray(), "application/vnd.ms-excel");
 				}
 			});
 			return app;
