@@ -30,7 +30,7 @@ namespace SyveTo.Api {
 		}
 
 		public static IEnumerable<object> EnumObject(this object ob) {
-			if (ob is IEnumerable)
+			if (ob is IEnumerable && !(ob is string))
 				foreach (var i in (IEnumerable)ob) {
 					foreach (var j in i.EnumObject())
 						yield return j;

@@ -56,7 +56,8 @@ namespace SyveTo.Api {
 			} catch (Exception e) {
 				var onerrorProp = interfaceType.GetProperty("OnError");
 				var onerror = onerrorProp?.GetValue(impl, null) as Action<Exception, MethodInfo, object[]>;
-				onerror?.Invoke(e, method, args);
+				if (onerror == null) throw;
+				onerror.Invoke(e, method, args);
 			}
 			return null;
 		}

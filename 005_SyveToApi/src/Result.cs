@@ -39,8 +39,8 @@ namespace SyveTo.Api {
 			if (error != null) return this;
 			try {
 				request.WriteBody();
-				var rep = request.Request.GetResponse();
-				var str = rep.GetResponseStream();
+				using var rep = request.Request.GetResponse();
+				using var str = rep.GetResponseStream();
 				long counted = 0;
 				long length = rep.ContentLength;
 				byte[] buffer = new byte[10240];
@@ -84,7 +84,7 @@ namespace SyveTo.Api {
 				(thread = new Thread(() => {
 					try {
 						request.WriteBody();
-						var rep = request.Request.GetResponse();
+						using var rep = request.Request.GetResponse();
 						var cached = new MemoryStream();
 						rep.GetResponseStream().CopyTo(cached);
 						cached.Position = 0;
@@ -139,7 +139,7 @@ namespace SyveTo.Api {
 					string str = null;
 					try {
 						request.WriteBody();
-						var rep = request.Request.GetResponse();
+						using var rep = request.Request.GetResponse();
 						var cached = new MemoryStream();
 						rep.GetResponseStream().CopyTo(cached);
 						cached.Position = 0;

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Net;
+using System.Net.NetworkInformation;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
@@ -99,6 +100,25 @@ namespace SyveTo.Tests
 			Assert.Equal(file, received.ToArray());
 			Assert.Equal(file.Length, lastTotal);
 			Assert.Equal("7", (string)JObject.Parse(server.Requests.Single().Body)["grpid"]);
+		}
+
+		[Fact]
+		public void A_download_that_fails_partway_reports_the_error_and_releases_its_connection()
+		{
+			using var server = new Loopback(_ => (200, new byte[2000000]));
+			var port = new Uri(server.Url).Port;
+			var api = RestClient.Create<SyveToApi>(server.Url);
+			Exception error = null;
+
+			var download = api.ExportGroupAsExcelFile(new ExportGropReq());
+			download.Progress += (buffer, count, current, total) => throw new System.IO.IOException("disk full");
+			download.OnDone(e => error = e).StartSync();
+
+			Assert.IsType<System.IO.IOException>(error);
+			bool Open() => IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections()
+				.Any(c => c.State == TcpState.Established && c.RemoteEndPoint.Port == port);
+			for (var i = 0; i < 50 && Open(); i++) System.Threading.Thread.Sleep(100);
+			Assert.False(Open());
 		}
 
 		[Fact]
