@@ -10,14 +10,12 @@ namespace SyveToOfficeStartup
         protected override void OnStartup(StartupEventArgs e)
         {
 
-            // Registration failures are swallowed so the window still opens; a user without write
-            // access to LocalMachine keys will get none of the later registrations once one
-            // throws.
+            // A registration failure is shown, and the window still opens.
             try
             {
                 RegExtensions();
-            }catch
-            { }
+            }catch (Exception ex)
+            { MessageBox.Show(ex.Message, "SyveTo"); }
             
             
             base.OnStartup(e);
@@ -33,7 +31,9 @@ namespace SyveToOfficeStartup
 
             foreach (string path in paths)
             {
+                var parent = key;
                 key = key.CreateSubKey(path);
+                if (parent != startingRootKey) parent.Dispose();
             }
 
             return key;
@@ -41,7 +41,7 @@ namespace SyveToOfficeStartup
 
         private static void Create(Microsoft.Win32.RegistryKey key, string vstoFile, string extName, string desc)
         {
-            key.SetValue("Description", extName);
+            key.SetValue("Description", desc);
             key.SetValue("FriendlyName", extName);
             // 3 asks Office to load the add-in at startup.
             key.SetValue("LoadBehavior", 3);
@@ -63,17 +63,22 @@ namespace SyveToOfficeStartup
                 Create(key, vstoFile, extName, desc);
             }
 
-            // Writing LocalMachine needs elevation; without it this throws and the rest of
-            // RegExtensions is skipped.
-            using (var key = EnsureRegPath(Registry.LocalMachine, string.Format(@"Software\Microsoft\office\{0}\Addins\{1}", appName, extName)))
+            // Writing LocalMachine needs elevation; without it only the per-user entries above are
+            // written, and the next add-in is registered all the same.
+            try
             {
-                Create(key, vstoFile, extName, desc);
-            }
+                using (var key = EnsureRegPath(Registry.LocalMachine, string.Format(@"Software\Microsoft\office\{0}\Addins\{1}", appName, extName)))
+                {
+                    Create(key, vstoFile, extName, desc);
+                }
 
-            using (var key = EnsureRegPath(Registry.LocalMachine, string.Format(@"Software\Wow6432Node\Microsoft\office\{0}\Addins\{1}", appName, extName)))
-            {
-                Create(key, vstoFile, extName, desc);
+                using (var key = EnsureRegPath(Registry.LocalMachine, string.Format(@"Software\Wow6432Node\Microsoft\office\{0}\Addins\{1}", appName, extName)))
+                {
+                    Create(key, vstoFile, extName, desc);
+                }
             }
+            catch (Exception ex) when (ex is UnauthorizedAccessException || ex is System.Security.SecurityException)
+            { }
         }
 
         private void RegExtensions()
