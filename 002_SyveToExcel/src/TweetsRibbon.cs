@@ -407,12 +407,15 @@ namespace SyveTo.Excel
                     int r = cr.Row;
                     int co = cr.Column;
 
-                    // The loop stops only when a cell is past both the last row and the last
-                    // column. Selected cells that are past just one of them are still read, and
-                    // yield an empty string.
-                    if (r > rows && co > columns)
+                    // Cells come row by row, so the loop stops at the first cell past the last row;
+                    // a cell past the last column holds nothing and is skipped.
+                    if (r > rows)
                     {
                         break;
+                    }
+                    if (co > columns)
+                    {
+                        continue;
                     }
 
                     Range range = activeSheet.Cells[r, co];

@@ -30,8 +30,8 @@ namespace SyveTo.Excel.Panes {
 
       InitializeComponent();
       lstView.ItemsSource = Items;
-      // The sheet is read on a worker thread, so UI changes go through Exts.DispatchAction. Any
-      // failure is swallowed, and the wait overlay is always faded out.
+      // The sheet is read on a worker thread, so UI changes go through Exts.DispatchAction. A
+      // failure to read the sheet is shown, and the wait overlay is always faded out.
       Loaded += (a, b) => new Thread(() => {
 
         Exts.Fade(gdWait, true, 0);
@@ -107,6 +107,7 @@ namespace SyveTo.Excel.Panes {
           Vars.Add(jobj);
         }
       } catch(Exception e) {
+        ShowErrorMessage(e.ErrorMessage());
       }
     }
 
@@ -144,6 +145,8 @@ namespace SyveTo.Excel.Panes {
           preVal = val;
           int val2 = item.Column;
           int x = val;
+          // Row 1 holds the headers, not a recipient.
+          if(x == 1) continue;
           // Rows past the last used cell hold no data.
           if(x > numberOfRows) break;
           JObject jobj = new JObject();
@@ -173,6 +176,7 @@ namespace SyveTo.Excel.Panes {
           Vars.Add(jobj);
         }
       } catch(Exception e) {
+        ShowErrorMessage(e.ErrorMessage());
       }
     }
     #region Send Messages
