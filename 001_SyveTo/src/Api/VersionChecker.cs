@@ -30,16 +30,17 @@ namespace SyveTo.Api
                     string activeURL = null;
                     try
                     {
-                        bool resultFound = false;
+                        bool resultFound = false, failed = false;
                         Thread target = null;
                         // The callback records its thread first. The waits below block until it
-                        // has run and a result is set.
+                        // has run and a result is set, or the request has failed.
                         OfficeAppInstance.Api.AppVersion(4, CurrentVersion).OnDone((Exception er, SyveTo.EndPoints.AppVersionResponse res, string text) =>
                         {
                             target = Thread.CurrentThread;
 
                             if (er != null)
                             {
+                                failed = true;
                             }
                             else
                             {
@@ -55,7 +56,7 @@ namespace SyveTo.Api
                         }).Start();
 
                         while (target == null) Thread.Sleep(100);
-                        while (!resultFound) Thread.Sleep(100);
+                        while (!resultFound && !failed) Thread.Sleep(100);
                         if (resultFound)
                         {
                             if (!isActiveVersion)
@@ -87,16 +88,19 @@ namespace SyveTo.Api
                                     OfficeAppInstance.ShowErrorMessageNoActiveVersion();
                                 break;
                             }
-                            // A completed check ends the loop. Exceptions are swallowed and the
-                            // whole request is sent again.
+                            // A completed check ends the loop. After a failed request or an
+                            // exception the whole request is sent again.
                             break;
                         }
+                        // A failed request is sent again a minute later, so a check that fails
+                        // at once does not spin.
+                        Thread.Sleep(60000);
                     }
                     catch
                     {
                     }
                 }
-            }).Start();
+            }) { IsBackground = true }.Start();
         }
 
         /// <summary>

@@ -119,8 +119,8 @@ namespace SyveTo.Common.UI
             return ex?.Message;
         }
         /// <summary>
-        /// For a directory, selects its first file that matches exts. If enumeration throws, the
-        /// directory itself is selected.
+        /// For a directory, selects its first file that matches exts. If there is none or
+        /// enumeration throws, the directory itself is selected.
         /// </summary>
         internal static void OpenInExplorer(this string path, string exts = null)
         {
@@ -129,8 +129,11 @@ namespace SyveTo.Common.UI
                 try
                 {
                     var cPath = System.IO.Directory.EnumerateFiles(path, exts ?? "*.*", System.IO.SearchOption.TopDirectoryOnly).FirstOrDefault();
-                    OpenInExplorer(cPath);
-                    return;
+                    if (cPath != null)
+                    {
+                        OpenInExplorer(cPath);
+                        return;
+                    }
                 }
                 catch
                 {

@@ -350,7 +350,7 @@ My Email          : developer@contact.example", "My Contact Info");
             /// </summary>
             public static void ShowMessage(string message = null, string title = null)
             {
-                Process notepadProcess = Process.Start(new ProcessStartInfo("notepad.exe"));
+                using Process notepadProcess = Process.Start(new ProcessStartInfo("notepad.exe"));
                 if (notepadProcess != null)
                 {
                     // Waits until Notepad can take input, so its main window and Edit child exist

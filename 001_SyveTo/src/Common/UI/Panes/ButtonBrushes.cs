@@ -29,18 +29,24 @@ namespace SyveTo.Common.UI.Panes
          /// The effect is off unless switched on per element.
          /// </summary>
          public static readonly DependencyProperty EnableMouseAnimationProperty =
-            DependencyProperty.RegisterAttached("EnableMouseAnimation", typeof(bool), typeof(ButtonBrushes), new FrameworkPropertyMetadata(false));
+            DependencyProperty.RegisterAttached("EnableMouseAnimation", typeof(bool), typeof(ButtonBrushes), new FrameworkPropertyMetadata(false, OnEnableMouseAnimationChanged));
         public static bool GetEnableMouseAnimation(UIElement element) {
             if (element == null) throw new ArgumentNullException("element");
             return (bool)element.GetValue(EnableMouseAnimationProperty);
         }
-        /// <summary>
-        /// When value is true, the four mouse handlers are attached to this element; when false,
-        /// they are detached. The handlers are static, so no per-element state is kept here.
-        /// </summary>
         public static void SetEnableMouseAnimation(UIElement element, bool value) {
             if (element == null) throw new ArgumentNullException("element");
             element.SetValue(EnableMouseAnimationProperty, value);
+        }
+        /// <summary>
+        /// When the value turns true, the four mouse handlers are attached to the element; when it
+        /// turns false, they are detached. It runs only on a change, also one made by markup, a
+        /// style or a binding without SetEnableMouseAnimation. The handlers are static, so no
+        /// per-element state is kept here.
+        /// </summary>
+        static void OnEnableMouseAnimationChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) {
+            var element = d as UIElement;
+            var value = (bool)e.NewValue;
             try
             {
                 if (value)
@@ -81,8 +87,11 @@ namespace SyveTo.Common.UI.Panes
         {
             TimeSpan dration = GetAnimationDuration(sender as UIElement);
             // Only the Color of the chosen brush is used. The brush itself is never assigned to
-            // Background, so one brush can serve many buttons.
-            Color c = Exts.As<SolidColorBrush>(getColor(sender)).Color;
+            // Background, so one brush can serve many buttons. A brush that is not a solid colour
+            // has no colour to fade to, and an element that is not a Control has no Background.
+            var brush = Exts.As<SolidColorBrush>(getColor(sender));
+            if (brush == null || !(sender is System.Windows.Controls.Control)) return;
+            Color c = brush.Color;
             stratAnimation(c, dration, sender as System.Windows.Controls.Control);
 
         }
@@ -91,9 +100,10 @@ namespace SyveTo.Common.UI.Panes
             ColorAnimation a = new ColorAnimation();
             a.To = c;
             a.Duration = new Duration(dration);
-            // The animation runs on the brush currently held in Background and starts from its
-            // present colour, so a fade cut short by the next mouse event carries on from the
-            // colour it had reached.
+            // The animation runs on a brush of the element's own that starts from the colour shown
+            // now, so a fade cut short by the next mouse event carries on from the colour it had
+            // reached, and an unset, frozen or shared Background is never animated itself.
+            elemnt.Background = new SolidColorBrush((elemnt.Background as SolidColorBrush)?.Color ?? Colors.Transparent);
             elemnt.Background.BeginAnimation(SolidColorBrush.ColorProperty, a);
         }
 

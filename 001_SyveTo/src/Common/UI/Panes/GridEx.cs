@@ -25,39 +25,36 @@ namespace SyveTo.Common.UI.Panes
         public bool EnableMouseAnimation
         {
             get { return (bool)GetValue(EnableMouseAnimationProperty); }
-            set
+            set { SetValue(EnableMouseAnimationProperty, value); }
+        }
+
+        /// <summary>
+        /// Runs only when the value changes, also when markup, a style or a binding sets it without
+        /// the setter above, so the handlers are attached once and detached by one switch-off.
+        /// </summary>
+        static void OnEnableMouseAnimationChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var element = d as GridEx;
+            var value = (bool)e.NewValue;
+            try
             {
-                var element = this;
-                // The value is stored before the handlers are attached or detached.
-                element.SetValue(EnableMouseAnimationProperty, value);
-                try
+                if (value)
                 {
-
-                    if (value)
-                    {
-
-
-                        element.MouseDown += Element_MouseDown;
-                        element.MouseUp += Element_MouseUp;
-                        element.MouseEnter += Element_MouseEnter;
-                        element.MouseLeave += Element_MouseLeave;
-                    }
-                    else
-                    {
-
-                        // Removing a handler that was never added does nothing, so switching off
-                        // while already off is harmless.
-                        element.MouseDown -= Element_MouseDown;
-                        element.MouseUp -= Element_MouseUp;
-                        element.MouseEnter -= Element_MouseEnter;
-                        element.MouseLeave -= Element_MouseLeave;
-                    }
+                    element.MouseDown += element.Element_MouseDown;
+                    element.MouseUp += element.Element_MouseUp;
+                    element.MouseEnter += element.Element_MouseEnter;
+                    element.MouseLeave += element.Element_MouseLeave;
                 }
-                catch 
+                else
                 {
-                    
-                    
+                    element.MouseDown -= element.Element_MouseDown;
+                    element.MouseUp -= element.Element_MouseUp;
+                    element.MouseEnter -= element.Element_MouseEnter;
+                    element.MouseLeave -= element.Element_MouseLeave;
                 }
+            }
+            catch
+            {
             }
         }
 
@@ -71,8 +68,10 @@ namespace SyveTo.Common.UI.Panes
         {
             TimeSpan dration = sender.AnimationDuration;
             // Only the Color of the brush is used; the configured brush is never assigned to
-            // Background.
-            Color brushToAnimate = getColor(sender).As<SolidColorBrush>().Color;
+            // Background. A brush that is not a solid colour has no colour to fade to.
+            var brush = getColor(sender).As<SolidColorBrush>();
+            if (brush == null) return;
+            Color brushToAnimate = brush.Color;
 
             stratAnimation(brushToAnimate, dration, sender);
         }
@@ -84,7 +83,9 @@ namespace SyveTo.Common.UI.Panes
             ColorAnimation ani = new ColorAnimation();
             ani.To = c;
             ani.Duration = new Duration(dration);
-            // Apply the animation to the brush's Color 
+            // Apply the animation to the Color of a brush of the panel's own, which starts from the
+            // colour shown now; an unset, frozen or shared Background is never animated itself.
+            elemnt.Background = new SolidColorBrush((elemnt.Background as SolidColorBrush)?.Color ?? Colors.Transparent);
             elemnt.Background.BeginAnimation(SolidColorBrush.ColorProperty, ani);
 
         }
@@ -135,7 +136,7 @@ namespace SyveTo.Common.UI.Panes
         public static readonly DependencyProperty AnimationDurationProperty =
            DependencyProperty.RegisterAttached("AnimationDuration", typeof(TimeSpan), typeof(GridEx), new FrameworkPropertyMetadata(TimeSpan.FromSeconds(.1)));
         public static readonly DependencyProperty EnableMouseAnimationProperty =
-            DependencyProperty.RegisterAttached("EnableMouseAnimation", typeof(bool), typeof(GridEx), new FrameworkPropertyMetadata(false));
+            DependencyProperty.RegisterAttached("EnableMouseAnimation", typeof(bool), typeof(GridEx), new FrameworkPropertyMetadata(false, OnEnableMouseAnimationChanged));
         public static readonly DependencyProperty HoverBrushProperty =
             DependencyProperty.RegisterAttached("HoverBrush", typeof(Brush), typeof(GridEx), new FrameworkPropertyMetadata(Brushes.Red));
         public static readonly DependencyProperty DownBrushProperty =

@@ -274,14 +274,14 @@ namespace SyveTo.Common.UI.Panes
             var numIndex = ViewModel.Columns.IndexOf(ViewModel.SelectedMobileColumn);
             var nameIndex = ViewModel.Columns.IndexOf(ViewModel.SelectedNameColumn);
 
-            // Each data row is mapped by column position. Rows shorter than the chosen index get a
-            // null field, and rows without a mobile value are dropped.
+            // Each data row is mapped by column position. With no column chosen, or in rows shorter
+            // than the chosen index, the field is null, and rows without a mobile value are dropped.
             if (ViewModel.Data == null) ViewModel.Numbers = null;
             else
                 ViewModel.Numbers = ViewModel.Data.Select(x => new Contact
                 {
-                    Mobile = x?.Count > numIndex ? x[numIndex] : null,
-                    Name = x?.Count > nameIndex ? x[nameIndex] : null
+                    Mobile = numIndex >= 0 && x?.Count > numIndex ? x[numIndex] : null,
+                    Name = nameIndex >= 0 && x?.Count > nameIndex ? x[nameIndex] : null
                 }).Where(x => !x.Mobile.IsEmpty()).ToList();
         }
 

@@ -234,7 +234,7 @@ namespace SyveTo.Common.UI.Panes
                     DataModel.Senders = res.senders;
                     if (old != null)
                     {
-                        var oldItem = DataModel.Senders.Where(x=>x?.text == old).FirstOrDefault();
+                        var oldItem = DataModel.Senders?.Where(x=>x?.text == old).FirstOrDefault();
                         DataModel.Sender = oldItem;
                     }
                     else DataModel.Sender = DataModel.Senders?.FirstOrDefault();
@@ -356,7 +356,7 @@ namespace SyveTo.Common.UI.Panes
             // commas. With no recipients this is whatever Exts.SafeAggregate returns for an empty
             // sequence.
             var allnumbers = Exts.SafeAggregate(refs.Concat(numbers), (x, y) => $"{x},{y}");
-            var allgroups = Exts.SafeAggregate(groups.Concat(numbers), (x, y) => $"{x},{y}");
+            var allgroups = Exts.SafeAggregate(groups, (x, y) => $"{x},{y}");
 
             var info = OfficeAppInstance.LoginInfo;
             var req = new SendSMSReq
@@ -414,9 +414,12 @@ namespace SyveTo.Common.UI.Panes
             Exts.Fade(gdWait, true, 0);
 
             var info = OfficeAppInstance.LoginInfo?.Clone();
-            // If nobody is logged in, this returns after the wait overlay is already shown, and
-            // nothing hides it.
-            if (info == null) return;
+            // If nobody is logged in, the wait overlay is hidden again and nothing is refreshed.
+            if (info == null)
+            {
+                Exts.Fade(gdWait, false, 0);
+                return;
+            }
 
             var count = 1;
             var loc = new object();

@@ -209,8 +209,8 @@ namespace SyveTo.Common.UI.Panes {
 			tree.ItemsSource = this.Items = new ObservableCollection<BaseItem>();
 			ContentRendered += new EventHandler(ExportGroups_ContentRendered);
 			Closing += (a, c) => {
-				// Closing while an export runs asks first; the window still closes even when the
-				// user answers No, and the thread keeps running.
+				// Closing while an export runs asks first; No keeps the window open and the export
+				// running.
 				if (exportingThread?.IsAlive ?? false) {
 					try {
 						var msg = isAr ? "هل تريد ايقاف عملية التنزيل ؟!" : "Are you sure you want to stop downloading";
@@ -223,6 +223,8 @@ namespace SyveTo.Common.UI.Panes {
 
 						if (rr)
 							exportingThread.Abort();
+						else
+							c.Cancel = true;
 					} catch { }
 				}
 			};
@@ -343,9 +345,8 @@ namespace SyveTo.Common.UI.Panes {
 							if (cancel) return;
 
 							this.DispatchAction(() => tbxProgress.Text = string.Format(fmt, group.ToStrEx(), index, count));
-							// The counter is captured by the dispatched lambda above; it is read
-							// later on the UI thread, so the shown "n of m" can already reflect
-							// the next increment.
+							// DispatchAction waits for the UI thread, so the counter is shown
+							// before it is increased here.
 							index++;
 							ExportGroup(folder, group,
 								p => {
@@ -400,7 +401,8 @@ namespace SyveTo.Common.UI.Panes {
 
 		private void ExportGroup(string folder, ItemGroup g, Action<int> progress, List<string> errors) {
 			if (g == null) return;
-			string nameWithoutExt = g.GetID() + "-" + g.Title;
+			// Characters that a file name cannot hold become '_', e.g. "Sales/East" gives "12-Sales_East".
+			string nameWithoutExt = g.GetID() + "-" + string.Join("_", g.Title.ToStrEx().Split(System.IO.Path.GetInvalidFileNameChars()));
 			string name = nameWithoutExt + ".xls";
 			string path = System.IO.Path.Combine(folder, name);
 			int i = 0;
