@@ -1,5 +1,5 @@
 // Stand-in for the Win32 members of Ookii.Dialogs.Wpf (not served here) that the vendored files in
-// 001_SyveTo/src/Ookii call: module and activation-context release, the shell's SIGDN, and string
+// SyveTo/Ookii call: module and activation-context release, the shell's SIGDN, and string
 // resources read from a system module.
 using System;
 using System.Runtime.InteropServices;
