@@ -43,7 +43,7 @@ namespace SyveTo.Api {
 			else
 				return dst;
 		}
-		public static MethodInfo GetInterfaceMethdoDeclaration(this MethodInfo method, Type implType, Type interfaceType) {
+		public static MethodInfo GetInterfaceMethodDeclaration(this MethodInfo method, Type implType, Type interfaceType) {
 			var methodMap = implType.GetInterfaceMap(interfaceType);
 			var key = method;
 			if (key.IsGenericMethod) key = key.GetGenericMethodDefinition();
@@ -51,9 +51,9 @@ namespace SyveTo.Api {
 			var ret = methodMap.InterfaceMethods[index];
 			return ret;
 		}
-		public static void EmitNewArray(this ILGenerator gen, int size, Type elemtType) {
+		public static void EmitNewArray(this ILGenerator gen, int size, Type elementType) {
 			gen.Emit(OpCodes.Ldc_I4, size);
-			gen.Emit(OpCodes.Newarr, elemtType);
+			gen.Emit(OpCodes.Newarr, elementType);
 		}
 
 	}
