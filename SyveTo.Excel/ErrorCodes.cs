@@ -5,9 +5,9 @@ namespace SyveTo.Excel
 {
     internal static class ErrorCodes
     {
-        private static bool isAr => LangueFlag.Instace.IsArabic;
+        private static bool isAr => LangueFlag.Instance.IsArabic;
 
-        private static Dictionary<int, string> _SendVarSMSErros;
+        private static Dictionary<int, string> _SendVarSMSErrors;
 
         /// <summary>
         /// Clearing the cache when the language changes makes the next read rebuild every text in
@@ -15,12 +15,12 @@ namespace SyveTo.Excel
         /// </summary>
         static ErrorCodes()
         {
-            LangueFlag.Instace.OnUpdate += v =>
+            LangueFlag.Instance.OnUpdate += v =>
             {
-                _SendVarSMSErros = null;
+                _SendVarSMSErrors = null;
             };
         }
-        public static Dictionary<int, string> SendVarSMSErros
+        public static Dictionary<int, string> SendVarSMSErrors
         {
 
             get
@@ -28,7 +28,7 @@ namespace SyveTo.Excel
 
                 // Built once on first read and kept until the language changes; isAr is read only
                 // while building, so all texts share one language.
-                return _SendVarSMSErros ?? (_SendVarSMSErros = new Dictionary<int, string>
+                return _SendVarSMSErrors ?? (_SendVarSMSErrors = new Dictionary<int, string>
                 {
                     [-100] = !isAr ? "missing parameters":"الرجاء مراجعة المدخلات والتأكد منها",
 

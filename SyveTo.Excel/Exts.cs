@@ -44,14 +44,14 @@ namespace SyveTo.Excel
             }
         }
 
-        public static T TryParse<T>(this object v, TryPraseHandler<T> parser, T defalutValue = default(T))
+        public static T TryParse<T>(this object v, TryPraseHandler<T> parser, T defaultValue = default(T))
         {
-            T result = defalutValue;
+            T result = defaultValue;
             // Null input is parsed as an empty string; a null parser also falls back to the
             // default.
             if (parser?.Invoke(v.ToStrEx(), out result) == true) return result;
             // The parser may overwrite result on failure, so the default is returned explicitly.
-            return defalutValue;
+            return defaultValue;
         }
 
         public static string AppendLine(this string value, string nextLine)
@@ -76,14 +76,14 @@ namespace SyveTo.Excel
                 yield return i;
         }
 
-        public static Int64 TryParseLong(this object v, Int64 defalutValue = 0)
+        public static Int64 TryParseLong(this object v, Int64 defaultValue = 0)
         {
-            return TryParse(v, Int64.TryParse, defalutValue);
+            return TryParse(v, Int64.TryParse, defaultValue);
         }
 
-        public static int TryParseInt(this object v, int defalutValue = 0)
+        public static int TryParseInt(this object v, int defaultValue = 0)
         {
-            return TryParse(v, int.TryParse, defalutValue);
+            return TryParse(v, int.TryParse, defaultValue);
         }
 
         public static bool IsEmpty(this string text)

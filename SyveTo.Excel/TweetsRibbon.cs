@@ -36,7 +36,7 @@ namespace SyveTo.Excel
             instance = this;
             Dispatcher = System.Threading.SynchronizationContext.Current ?? new WindowsFormsSynchronizationContext();
             OfficeAppInstance.Instance = this;
-            LangueFlag.Instace.OnUpdate += isArabic => ChangeLanguage();
+            LangueFlag.Instance.OnUpdate += isArabic => ChangeLanguage();
             ChangeLanguage();
         }
 
@@ -89,7 +89,7 @@ namespace SyveTo.Excel
         {
             if (instance.isInvalidVersion) return;
             ShowControl(Login.Instance, 410, "تسجيل الدخول");
-            Login.Instance.GetSaveLoggin();
+            Login.Instance.GetSavedLogin();
         }
 
         private void HideAllPanes()
@@ -282,7 +282,7 @@ namespace SyveTo.Excel
                 if (!instance.isInvalidVersion)
                 {
                     ShowControl(Login.Instance, 410, "تسجيل الدخول");
-                    Login.Instance.GetSaveLoggin();
+                    Login.Instance.GetSavedLogin();
                 }
             }
             
@@ -470,12 +470,12 @@ namespace SyveTo.Excel
         {
             this.btnRefreshBalance_Click(btnRefreshBalance, e);
         }
-        private static bool IsArabic => LangueFlag.Instace.IsArabic;
+        private static bool IsArabic => LangueFlag.Instance.IsArabic;
         private void btnChangeLanguae_Click(object sender, RibbonControlEventArgs e)
         {
             // This only flips the flag. The labels are refreshed by ChangeLanguage, which is
             // expected to run when the flag changes.
-            LangueFlag.Instace.IsArabic = !IsArabic;
+            LangueFlag.Instance.IsArabic = !IsArabic;
         }
         private void ChangeLanguage()
         {

@@ -35,7 +35,7 @@ namespace SyveTo.Word
             instance = this;
             Dispatcher = SynchronizationContext.Current ?? new WindowsFormsSynchronizationContext();
             OfficeAppInstance.Instance = this;
-            LangueFlag.Instace.OnUpdate += isArabic => ChangeLanguage();
+            LangueFlag.Instance.OnUpdate += isArabic => ChangeLanguage();
             ChangeLanguage();
         }
 
@@ -196,7 +196,7 @@ namespace SyveTo.Word
                 return;
 
             instance.ShowControl(Login.Instance, 410, "تسجيل الدخول");
-            Login.Instance.GetSaveLoggin();
+            Login.Instance.GetSavedLogin();
         }
         private void HideAllPanes()
         {
@@ -338,7 +338,7 @@ namespace SyveTo.Word
                 if (!instance.isInvalidVersion)
 		        {  
                     ShowControl(Login.Instance, 410, "تسجيل الدخول");
-                    Login.Instance.GetSaveLoggin();
+                    Login.Instance.GetSavedLogin();
 		        }
 	        } 
 
@@ -454,7 +454,7 @@ namespace SyveTo.Word
             // Clicking the balance itself triggers the same refresh.
             btnRefreshBalance_Click(btnRefreshBalance, e);
         }
-        static bool IsArabic => LangueFlag.Instace.IsArabic;
+        static bool IsArabic => LangueFlag.Instance.IsArabic;
         void ChangeLanguage()
         {
             DispatchAction(() =>
@@ -485,7 +485,7 @@ namespace SyveTo.Word
         private void btnChangeLanguae_Click(object sender, RibbonControlEventArgs e)
         {
             // Only the shared flag is flipped here. No ribbon label is rewritten in this handler.
-            LangueFlag.Instace.IsArabic = !IsArabic;
+            LangueFlag.Instance.IsArabic = !IsArabic;
         }
 
         private void btnAboutApp_Click(object sender, RibbonControlEventArgs e)

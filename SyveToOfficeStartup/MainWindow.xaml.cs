@@ -88,7 +88,7 @@ namespace SyveToOfficeStartup
                     Process.Start(cmd);
                 }catch
                 {
-                    MessageBox.Show(LangueFlag.Instace.IsArabic ? "الرجاء التأكد ان الأوفيس مثبت علي الجهاز" : "please ensure that office is installed on this machine") ;
+                    MessageBox.Show(LangueFlag.Instance.IsArabic ? "الرجاء التأكد ان الأوفيس مثبت علي الجهاز" : "please ensure that office is installed on this machine") ;
                 }
 
             }

@@ -20,7 +20,7 @@ namespace SyveTo.Excel.Panes {
   /// </summary>
   public partial class PreviewVarSMS : Window, INotifyPropertyChanged {
     public PreviewVarSMS(string message, string numbersKey, int phoneNumbersColumn, bool All) {
-      LangueFlag.Instace.BindToWindow(this, "معاينة الرسالة", "Preview Messages");
+      LangueFlag.Instance.BindToWindow(this, "معاينة الرسالة", "Preview Messages");
 
       this.message = message;
       this.numbersKey = numbersKey;
@@ -37,9 +37,9 @@ namespace SyveTo.Excel.Panes {
         Exts.Fade(gdWait, true, 0);
         try {
           if(All)
-            sendsmsmain();
+            ReadAllRows();
           else
-            sendsmsmain2();
+            ReadSelectedRows();
         } catch {
         } finally {
           Exts.Fade(gdWait, false, 0);
@@ -63,13 +63,13 @@ namespace SyveTo.Excel.Panes {
     private string numbersKey;
     private Api.Result<SendVarSmsRes> runningSend;
 
-    private void sendsmsmain() {
+    private void ReadAllRows() {
       try {
 
         dynamic sheet = Globals.ThisAddIn.Application.ActiveSheet;
 
         int numberOfRows = sheet.Cells.SpecialCells(XlCellType.xlCellTypeLastCell).Row;
-        int numberOfCools = sheet.Cells.SpecialCells(XlCellType.xlCellTypeLastCell).Column;
+        int numberOfColumns = sheet.Cells.SpecialCells(XlCellType.xlCellTypeLastCell).Column;
 
         // Row 1 holds the headers used as placeholder names, so data starts at row 2. The scan
         // stops at the last used row or at row 300000, whichever comes first.
@@ -80,7 +80,7 @@ namespace SyveTo.Excel.Panes {
 
           string msg = message;
           JObject jobj = new JObject();
-          for(int i = 1; i <= numberOfCools; i++) {
+          for(int i = 1; i <= numberOfColumns; i++) {
             try {
               dynamic messageHeaderCell = sheet.Cells[1, i];
               string messageHeader = (messageHeaderCell.Value ?? "").ToString();
@@ -127,14 +127,14 @@ namespace SyveTo.Excel.Panes {
       });
     }
 
-    private void sendsmsmain2() {
+    private void ReadSelectedRows() {
       try {
         Range sel = Globals.ThisAddIn.Application.Selection as Range;
 
         dynamic sheet = Globals.ThisAddIn.Application.ActiveSheet;
 
         int numberOfRows = sheet.Cells.SpecialCells(XlCellType.xlCellTypeLastCell).Row;
-        int numberOfCools = sheet.Cells.SpecialCells(XlCellType.xlCellTypeLastCell).Column;
+        int numberOfColumns = sheet.Cells.SpecialCells(XlCellType.xlCellTypeLastCell).Column;
 
         // A row's cells are enumerated one after another, so comparing with the previous row reads
         // each selected row once.
@@ -154,7 +154,7 @@ namespace SyveTo.Excel.Panes {
 
           string msg = message;
 
-          for(int i = 1; i <= numberOfCools; i++) {
+          for(int i = 1; i <= numberOfColumns; i++) {
             try {
               dynamic messageHeaderCell = sheet.Cells[1, i];
               string messageHeader = (messageHeaderCell.Value ?? "").ToString();
@@ -278,21 +278,21 @@ namespace SyveTo.Excel.Panes {
             Thread.Sleep(1000);
           
           string message = "";
-          // Code 999 means success. A text from SendVarSMSErros overrides the default success
+          // Code 999 means success. A text from SendVarSMSErrors overrides the default success
           // line.
           if(err == null && res.code == 999) {
-            message = ErrorCodes.SendVarSMSErros.TryGetValue(999, out message) ? message : (isAr ? "تم ارسال الرسالة بنجاح" : "Messages Sent successfully");
+            message = ErrorCodes.SendVarSMSErrors.TryGetValue(999, out message) ? message : (isAr ? "تم ارسال الرسالة بنجاح" : "Messages Sent successfully");
             message += "\r\n" + (isAr ? "عدد الرسائل المرسلة: " : "Sent Messages Count :") + res.messages_count;
             message += "\r\n" + (isAr ? "التكلفة الاجمالية: " : "Total Cost :") + res.cost;
             message += "\r\n" + (isAr ? "الرصيد المتبقي: " : "Remaining Balance :") + res.remained_balance;
             // Close runs only when the user dismisses the result. Errors queue nothing, so the
             // window stays open for another try.
-            MessageDissmissAction.Enqueue(() => Close());
+            MessageDismissActions.Enqueue(() => Close());
           } else {
             if(err != null)
               message = err.ErrorMessage();
             else
-              message = ErrorCodes.SendVarSMSErros.TryGetValue(res.code, out message) ? message : Exts.AppendLine(isAr ? "حدث خطأ اثناء محاولة ارسالة الرسالة" : "An Error occurred while trying to send the message", res.msg);
+              message = ErrorCodes.SendVarSMSErrors.TryGetValue(res.code, out message) ? message : Exts.AppendLine(isAr ? "حدث خطأ اثناء محاولة ارسالة الرسالة" : "An Error occurred while trying to send the message", res.msg);
           }
 
           Exts.DispatchAction(this, () => {
@@ -308,14 +308,14 @@ namespace SyveTo.Excel.Panes {
     }
 
     bool isAr {
-      get => LangueFlag.Instace.IsArabic;
+      get => LangueFlag.Instance.IsArabic;
     }
 
-    private Queue<Action> MessageDissmissAction = new Queue<Action>();
+    private Queue<Action> MessageDismissActions = new Queue<Action>();
 
     private void btnDismissMessage_Click(object sender, RoutedEventArgs e) {
       // Dequeue throws on an empty queue; that is ignored so the dialog still hides.
-      try { MessageDissmissAction.Dequeue()?.Invoke(); } catch{};
+      try { MessageDismissActions.Dequeue()?.Invoke(); } catch{};
       Exts.Fade(gdMessage, false, 0);
     }
     #endregion

@@ -386,7 +386,7 @@ namespace SyveTo.Excel.Panes
 
         Action onAddNewSenderOK;
 
-        bool isAr { get { return Common.UI.Panes.UI.LangueFlag.Instace.IsArabic; } }
+        bool isAr { get { return Common.UI.Panes.UI.LangueFlag.Instance.IsArabic; } }
         /// <summary>
         /// Also used for success text. It hides the wait overlay immediately rather than fading it.
         /// </summary>

@@ -47,13 +47,13 @@ namespace SyveTo.Common.UI
         public delegate bool TryPraseHandler<T>(string value, out T result);
         /// <summary>
         /// A null v becomes "" through ToStrEx. A null parser or a failed parse returns
-        /// defalutValue, even if the parser wrote to t.
+        /// defaultValue, even if the parser wrote to t.
         /// </summary>
-        public static T TryParse<T>(this object v, TryPraseHandler<T> parser, T defalutValue = default(T))
+        public static T TryParse<T>(this object v, TryPraseHandler<T> parser, T defaultValue = default(T))
         {
-            T t = defalutValue;
+            T t = defaultValue;
             if (parser?.Invoke(v.ToStrEx(), out t) == true) return t;
-            return defalutValue;
+            return defaultValue;
         }
 
         /// <summary>
@@ -80,14 +80,14 @@ namespace SyveTo.Common.UI
         {
             for (int i = v; i < v + count; i++) yield return i;
         }
-        public static long TryParseLong(this object v, long defalutValue = 0)
+        public static long TryParseLong(this object v, long defaultValue = 0)
         {
-            return v.TryParse(long.TryParse, defalutValue);
+            return v.TryParse(long.TryParse, defaultValue);
         }
 
-        public static int TryParseInt(this object v, int defalutValue = 0)
+        public static int TryParseInt(this object v, int defaultValue = 0)
         {
-            return v.TryParse(int.TryParse, defalutValue);
+            return v.TryParse(int.TryParse, defaultValue);
         }
 
         public static bool IsEmpty(this string text) => text == null || text.Length == 0 || text.All(char.IsWhiteSpace);

@@ -16,7 +16,7 @@ namespace SyveTo.Common.UI
         SynchronizationContext Dispatcher { get; }
         void OnShutDown();
         void UpdateBalance(int new_balance);
-        void ShowLoginState(bool saveLoggin, EndPoints.BaseReq req, EndPoints.LoginResponse userInfo);
+        void ShowLoginState(bool saveLogin, EndPoints.BaseReq req, EndPoints.LoginResponse userInfo);
 
         bool IsExcel { get; }
         IntPtr ActiveWindowHandle { get; }

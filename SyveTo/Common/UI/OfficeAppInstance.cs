@@ -33,7 +33,7 @@ namespace SyveTo.Common.UI
         /// </summary>
         public static EndPoints.BaseReq LoginInfo { get; set; }
 
-        static bool IsAr { get { return SyveTo.Common.UI.Panes.UI.LangueFlag.Instace.IsArabic; } }
+        static bool IsAr { get { return SyveTo.Common.UI.Panes.UI.LangueFlag.Instance.IsArabic; } }
 
         /// <summary>
         /// Asks the user to reinstall because the running version is suspended. Yes opens the

@@ -85,26 +85,26 @@ namespace SyveTo.Common.UI.Panes
         /// </summary>
         private static void StartAnimation(object sender, Func<object, Brush> getColor)
         {
-            TimeSpan dration = GetAnimationDuration(sender as UIElement);
+            TimeSpan duration = GetAnimationDuration(sender as UIElement);
             // Only the Color of the chosen brush is used. The brush itself is never assigned to
             // Background, so one brush can serve many buttons. A brush that is not a solid colour
             // has no colour to fade to, and an element that is not a Control has no Background.
             var brush = Exts.As<SolidColorBrush>(getColor(sender));
             if (brush == null || !(sender is System.Windows.Controls.Control)) return;
             Color c = brush.Color;
-            stratAnimation(c, dration, sender as System.Windows.Controls.Control);
+            AnimateBackground(c, duration, sender as System.Windows.Controls.Control);
 
         }
-        private static void stratAnimation(Color c, TimeSpan dration, System.Windows.Controls.Control elemnt)
+        private static void AnimateBackground(Color c, TimeSpan duration, System.Windows.Controls.Control element)
         {
             ColorAnimation a = new ColorAnimation();
             a.To = c;
-            a.Duration = new Duration(dration);
+            a.Duration = new Duration(duration);
             // The animation runs on a brush of the element's own that starts from the colour shown
             // now, so a fade cut short by the next mouse event carries on from the colour it had
             // reached, and an unset, frozen or shared Background is never animated itself.
-            elemnt.Background = new SolidColorBrush((elemnt.Background as SolidColorBrush)?.Color ?? Colors.Transparent);
-            elemnt.Background.BeginAnimation(SolidColorBrush.ColorProperty, a);
+            element.Background = new SolidColorBrush((element.Background as SolidColorBrush)?.Color ?? Colors.Transparent);
+            element.Background.BeginAnimation(SolidColorBrush.ColorProperty, a);
         }
 
         static void Element_MouseEnter(object sender, MouseEventArgs e)

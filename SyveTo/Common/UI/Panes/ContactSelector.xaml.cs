@@ -45,7 +45,7 @@ namespace SyveTo.Common.UI.Panes
         public ContactSelectorViewModel ViewModel { get { return this.DispatchFunc(() => DataContext.As<ContactSelectorViewModel>()); } }
         public ContactSelector()
         {
-            LangueFlag.Instace.BindToWindow(this,
+            LangueFlag.Instance.BindToWindow(this,
                 arabic: "اختيار الأسماء", english: "Choose Contacts");
             // The view model has to exist before InitializeComponent so the message bindings
             // resolve against it.
@@ -91,7 +91,7 @@ namespace SyveTo.Common.UI.Panes
         }
 
         bool isAr {
-            get => LangueFlag.Instace.IsArabic;
+            get => LangueFlag.Instance.IsArabic;
         }
 
         public ItemGroup OutlookGroup { get; set; }
@@ -496,7 +496,7 @@ namespace SyveTo.Common.UI.Panes
     public class ToGreen : ToGreenColor
     {
 
-        protected override object CreateVale(object value)
+        protected override object CreateValue(object value)
             => new SolidColorBrush((Color)value);
     }
 
@@ -511,7 +511,7 @@ namespace SyveTo.Common.UI.Panes
         }
 
         public Brush Color { get; set; }
-        protected virtual object CreateVale(object value) => value;
+        protected virtual object CreateValue(object value) => value;
         public override object ProvideValue(IServiceProvider serviceProvider)
         {
             // A missing or non-solid brush falls back to black.
@@ -519,8 +519,8 @@ namespace SyveTo.Common.UI.Panes
 
             // Blue colors are turned green only in Excel, or when there is no app instance.
             // Elsewhere the color passes through as it is.
-            if (!(OfficeAppInstance.Instance?.IsExcel ?? true) || !IsBlueColor(f)) return CreateVale(f);
-            return CreateVale(HueSaturationLightness.ToGreen.Apply(f));
+            if (!(OfficeAppInstance.Instance?.IsExcel ?? true) || !IsBlueColor(f)) return CreateValue(f);
+            return CreateValue(HueSaturationLightness.ToGreen.Apply(f));
         }
     }
 

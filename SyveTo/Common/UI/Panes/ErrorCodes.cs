@@ -17,7 +17,7 @@ namespace SyveTo.Common.UI.Panes
         /// Read only when a table is built, so a table keeps the language that was active when it
         /// was first read.
         /// </summary>
-        static bool isAr { get { return SyveTo.Common.UI.Panes.UI.LangueFlag.Instace.IsArabic; } }
+        static bool isAr { get { return SyveTo.Common.UI.Panes.UI.LangueFlag.Instance.IsArabic; } }
 
         /// <summary>
         /// Discards every cached table when the language changes so the next read rebuilds it in
@@ -27,10 +27,10 @@ namespace SyveTo.Common.UI.Panes
         static ErrorCodes()
         {
             // The handler is attached once, when the type is first used, and never detached.
-            LangueFlag.Instace.OnUpdate += v =>
+            LangueFlag.Instance.OnUpdate += v =>
             {
                 _ActivateAccountErrorCodes = null;
-                _ArciveErrorCodes = null;
+                _ArchiveErrorCodes = null;
                 _DeleteContactsErrorCodes = null;
                 _ExportToGroupErrorCodes = null;
                 _GroupContact = null;
@@ -201,24 +201,24 @@ namespace SyveTo.Common.UI.Panes
                 return _UserGroupsErrorCodes;
             }
         }
-        static Dictionary<int, string> _ArciveErrorCodes;
+        static Dictionary<int, string> _ArchiveErrorCodes;
 
         /// <summary>
         /// Result codes for the archive call; only the input and credential failures have text.
         /// </summary>
-        public static Dictionary<int, string> ArciveErrorCodes
+        public static Dictionary<int, string> ArchiveErrorCodes
         {
             get
             {
-                if (_ArciveErrorCodes == null)
+                if (_ArchiveErrorCodes == null)
                 {
-                    _ArciveErrorCodes = new Dictionary<int, string> 
+                    _ArchiveErrorCodes = new Dictionary<int, string> 
                     {
                         { -100 , !isAr?"Missing parameters":"الرجاء مراجعة المدخلات والتأكد منها" },
                         { -110 , !isAr?"User name and password Wrong":"الرجاء التأكد من اسم المستخدم و كلمة المرور"}
                     };
                 }
-                return _ArciveErrorCodes;
+                return _ArchiveErrorCodes;
             }
         }
 

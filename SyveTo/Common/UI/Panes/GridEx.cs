@@ -66,27 +66,27 @@ namespace SyveTo.Common.UI.Panes
 
         private void StartAnimation(GridEx sender, Func<GridEx, Brush> getColor)
         {
-            TimeSpan dration = sender.AnimationDuration;
+            TimeSpan duration = sender.AnimationDuration;
             // Only the Color of the brush is used; the configured brush is never assigned to
             // Background. A brush that is not a solid colour has no colour to fade to.
             var brush = getColor(sender).As<SolidColorBrush>();
             if (brush == null) return;
             Color brushToAnimate = brush.Color;
 
-            stratAnimation(brushToAnimate, dration, sender);
+            AnimateBackground(brushToAnimate, duration, sender);
         }
 
-        private void stratAnimation(Color c, TimeSpan dration, GridEx elemnt)
+        private void AnimateBackground(Color c, TimeSpan duration, GridEx element)
         {
             // No From value is set, so each fade starts from the colour currently shown, and a
             // fade cut short by a new mouse event carries on smoothly from there.
             ColorAnimation ani = new ColorAnimation();
             ani.To = c;
-            ani.Duration = new Duration(dration);
+            ani.Duration = new Duration(duration);
             // Apply the animation to the Color of a brush of the panel's own, which starts from the
             // colour shown now; an unset, frozen or shared Background is never animated itself.
-            elemnt.Background = new SolidColorBrush((elemnt.Background as SolidColorBrush)?.Color ?? Colors.Transparent);
-            elemnt.Background.BeginAnimation(SolidColorBrush.ColorProperty, ani);
+            element.Background = new SolidColorBrush((element.Background as SolidColorBrush)?.Color ?? Colors.Transparent);
+            element.Background.BeginAnimation(SolidColorBrush.ColorProperty, ani);
 
         }
 

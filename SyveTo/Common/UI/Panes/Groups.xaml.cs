@@ -58,7 +58,7 @@ namespace SyveTo.Common.UI.Panes
                 this.RefreshGroups();
             };
 
-            LangueFlag.Instace.OnUpdate += isAr =>
+            LangueFlag.Instance.OnUpdate += isAr =>
             {
                 // Exceptions from updating the export text are swallowed so that a language change
                 // cannot fail here.
@@ -104,7 +104,7 @@ namespace SyveTo.Common.UI.Panes
             return null;
         }
 
-        bool isAr => LangueFlag.Instace.IsArabic;
+        bool isAr => LangueFlag.Instance.IsArabic;
 
         void RefreshDefaultGroup()
         {

@@ -69,7 +69,7 @@ namespace SyveTo.Common.UI.Panes
                 }).Start();
         }
 
-        bool isAr { get { return Panes.UI.LangueFlag.Instace.IsArabic; } }
+        bool isAr { get { return Panes.UI.LangueFlag.Instance.IsArabic; } }
 
         /// <summary>
         /// Hides the wait overlay at once and shows a single-button message box with the button
@@ -100,7 +100,7 @@ namespace SyveTo.Common.UI.Panes
         /// Sends every given contact to the chosen group in one request and closes the window on
         /// success.
         /// </summary>
-        public void AaddContact(ItemGroup group, List<SyveTo.EndPoints.Contact> data)
+        public void AddContact(ItemGroup group, List<SyveTo.EndPoints.Contact> data)
         {
             var groupid = group?.GetID();
             var req = new ExportToGroupReq { user = OfficeAppInstance.LoginInfo.user, pass = OfficeAppInstance.LoginInfo.pass, group_id = groupid, data = data };
@@ -149,7 +149,7 @@ namespace SyveTo.Common.UI.Panes
         public ImportExcelContacts()
         {
 
-            UI.LangueFlag.Instace.BindToWindow(this,
+            UI.LangueFlag.Instance.BindToWindow(this,
               "تصدير جهات الاتصال من Excel",
               "Export Contacts From Excel");
 
@@ -310,7 +310,7 @@ namespace SyveTo.Common.UI.Panes
 
             // Email is filled only for address-book contacts. Spreadsheet rows carry only name and
             // mobile.
-            this.AaddContact(ViewModel.SelectedGroup, ViewModel.Numbers.Select(x => new SyveTo.EndPoints.Contact { mobile = x.Mobile, name = x.Name, email = x.Email }).ToList());
+            this.AddContact(ViewModel.SelectedGroup, ViewModel.Numbers.Select(x => new SyveTo.EndPoints.Contact { mobile = x.Mobile, name = x.Name, email = x.Email }).ToList());
         }
 
         private void btnMessageYes_Click(object sender, RoutedEventArgs e)

@@ -21,7 +21,7 @@ namespace SyveTo.Common.UI.Panes
 		}
 		bool isAr
 		{
-			get { return UI.LangueFlag.Instace.IsArabic; }
+			get { return UI.LangueFlag.Instance.IsArabic; }
 		}
 
 		private class State
@@ -39,7 +39,7 @@ namespace SyveTo.Common.UI.Panes
 			get { return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "SyveTo", "configure.json"); }
 		}
 		string settingsKey = "!#@123!@#412;qfmwkldfm 32oiurm21cu4rm12";
-		public StateData GetSaveLoggin()
+		public StateData GetSavedLogin()
 		{
 			var file = settingsPath;
 			if (System.IO.File.Exists(file))
@@ -66,13 +66,13 @@ namespace SyveTo.Common.UI.Panes
 			}
 			catch { }
 		}
-		void SaveLoggingData(string user, string pass)
+		void SaveLoginData(string user, string pass)
 		{
 			try
 			{
 				var salt = Encryption.ToBase64(Encryption.FillRandom(new byte[9]));
-				var loggingData = Encryption.Encrypte(new StateData { User = user, Password = pass }.ToJson(), settingsKey + salt);
-				var state = new State { Salt = salt, SavedState = loggingData };
+				var loginData = Encryption.Encrypte(new StateData { User = user, Password = pass }.ToJson(), settingsKey + salt);
+				var state = new State { Salt = salt, SavedState = loginData };
 				var data = state.ToJson();
 				var path = settingsPath;
 				var pathName = System.IO.Path.GetDirectoryName(path);
@@ -87,7 +87,7 @@ namespace SyveTo.Common.UI.Panes
 		public Login()
 		{
 			InitializeComponent();
-			var data = GetSaveLoggin();
+			var data = GetSavedLogin();
 			tbxUser.Text = data.User;
 			tbxPass.Password = data.Password;
 		}
@@ -95,19 +95,19 @@ namespace SyveTo.Common.UI.Panes
 		private void btnDoLogin_Click(object sender, RoutedEventArgs e)
 		{
 			BaseReq req = new BaseReq { pass = tbxPass.Password, user = tbxUser.Text };
-			bool saveLoggin = cbxSaveLogin.IsChecked.HasValue ? cbxSaveLogin.IsChecked.Value : false;
+			bool saveLogin = cbxSaveLogin.IsChecked.HasValue ? cbxSaveLogin.IsChecked.Value : false;
 			RunRequest(req, OfficeAppInstance.Api.Login, ErrorCodes.LoginErrorCodes, (userInfo) =>
 			{
 				this.DispatchAction(() =>
 				{
 
-					if (saveLoggin)
+					if (saveLogin)
 					{
-						SaveLoggingData(req.user, req.pass);
+						SaveLoginData(req.user, req.pass);
 					}
 					else
 						DeleteSaveLogin();
-					OfficeAppInstance.Instance.ShowLoginState(saveLoggin, req, userInfo);
+					OfficeAppInstance.Instance.ShowLoginState(saveLogin, req, userInfo);
 				});
 			}, isAr ? "حدث خطأ عند محاولة تسجيل الدخول، الرجاء المحاولة مرة أخرى !" : "An error occurred while trying to login, please try again later" );
 		}

@@ -35,7 +35,7 @@ namespace SyveTo.Common.UI.Panes
 
         public static bool ViewUnSorted = false;
 
-        private bool isAr => LangueFlag.Instace.IsArabic;
+        private bool isAr => LangueFlag.Instance.IsArabic;
 
         public SendSMS()
         {
@@ -218,9 +218,9 @@ namespace SyveTo.Common.UI.Panes
             DoRefreshContacts(onError, addError, req, decrease, done);
         }
 
-        private void DoRefreshSenders(Action<Exception> erroAct, Action<string> addError, BaseReq req, Func<int> decrease, Action Done)
+        private void DoRefreshSenders(Action<Exception> errorAct, Action<string> addError, BaseReq req, Func<int> decrease, Action Done)
         {
-            using (OfficeAppInstance.AddErrorHandler(req, erroAct))
+            using (OfficeAppInstance.AddErrorHandler(req, errorAct))
             OfficeAppInstance.Api.GetUserSender(req).OnDone((err, res, text) =>
             {
                 var defErrorMessage = Exts.AppendLine(isAr ? "حدث خطأ عند محاولة تحديث قائمة المرسلين" : "An error occurred while trying to refresh sender names", res?.msg);
@@ -255,9 +255,9 @@ namespace SyveTo.Common.UI.Panes
             }).Start();
         }
 
-        private void DoRefreshContacts(Action<Exception> erroAct, Action<string> addError, BaseReq req, Func<int> decrease, Action Done)
+        private void DoRefreshContacts(Action<Exception> errorAct, Action<string> addError, BaseReq req, Func<int> decrease, Action Done)
         {
-            using (OfficeAppInstance.AddErrorHandler(req, erroAct))
+            using (OfficeAppInstance.AddErrorHandler(req, errorAct))
                 OfficeAppInstance.Api.GetUserGroup(req).OnDone((err, res, str) =>
                 {
                     if (err == null && res.code == 999)
@@ -504,7 +504,7 @@ namespace SyveTo.Common.UI.Panes
                     newItems.Insert(0, x.OutlookGroup);
                 }
                 x.tree.ItemsSource = x.Items = newItems;
-                Panes.UI.LangueFlag.Instace.BindActionToWindow(x, v => { if (x.OutlookGroup != null) x.OutlookGroup.Title = v ? "جهات اتصال اوتلوك" : "Outlook Contacts"; });
+                Panes.UI.LangueFlag.Instance.BindActionToWindow(x, v => { if (x.OutlookGroup != null) x.OutlookGroup.Title = v ? "جهات اتصال اوتلوك" : "Outlook Contacts"; });
             });
             try
             {

@@ -14,7 +14,7 @@ namespace SyveTo.Common.UI.Panes
         static ShowArchive instance;
         public static ShowArchive Instance { get { return instance ?? (instance = new ShowArchive()); } }
 
-        bool isAr { get { return UI.LangueFlag.Instace.IsArabic; } }
+        bool isAr { get { return UI.LangueFlag.Instance.IsArabic; } }
 
         public ShowArchive()
         {
@@ -79,7 +79,7 @@ namespace SyveTo.Common.UI.Panes
                             gdWait.Fade(false, 0);
                         });
                     else
-                        ShowErrorMessage(ErrorCodes.ArciveErrorCodes.TryGetValue(value.code, out msg) ? msg :
+                        ShowErrorMessage(ErrorCodes.ArchiveErrorCodes.TryGetValue(value.code, out msg) ? msg :
                             (isAr ? "حدث خطأ عند محاولة عرض التقارير" : "An error occurred while trying to load the reports").AppendLine(value.msg));
                 }).Start();
             }

@@ -573,7 +573,7 @@ namespace SyveTo.Common.UI.Panes {
 		}
 		#endregion
 
-		bool isAr { get { return UI.LangueFlag.Instace.IsArabic; } }
+		bool isAr { get { return UI.LangueFlag.Instance.IsArabic; } }
 		bool firstRender = true;
 		#endregion
 

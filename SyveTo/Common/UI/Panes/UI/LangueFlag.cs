@@ -9,7 +9,7 @@ namespace SyveTo.Common.UI.Panes.UI
     /// </summary>
     public class LangueFlag
     {
-        public static LangueFlag Instace { get; } = new LangueFlag();
+        public static LangueFlag Instance { get; } = new LangueFlag();
 
         bool isArabic;
 
