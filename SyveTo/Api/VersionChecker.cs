@@ -112,18 +112,18 @@ namespace SyveTo.Api
         {
             try
             {
-                var fName = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"ObriTiaOffice", "Erros.txt");
-                var fdr = System.IO.Path.GetDirectoryName(fName);
+                var fileName = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"ObriTiaOffice", "Erros.txt");
+                var folder = System.IO.Path.GetDirectoryName(fileName);
                 try
                 {
                     // Creating a directory that already exists does nothing.
-                    System.IO.Directory.CreateDirectory(fdr);
+                    System.IO.Directory.CreateDirectory(folder);
                 }
                 catch
                 {
                 }
 
-                System.IO.File.AppendAllText(fName, $"======={DateTime.Now}==========\r\n{ex}\r\n\r\n");
+                System.IO.File.AppendAllText(fileName, $"======={DateTime.Now}==========\r\n{ex}\r\n\r\n");
             }
             catch
             {

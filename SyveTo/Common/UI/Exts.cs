@@ -183,48 +183,48 @@ namespace SyveTo.Common.UI
         /// The receiver is ignored. Results are truncated. For example, (255,128,0) gives delta 1,
         /// sat 1 and hue 0.502*60, so (30, 100, 100). Grays give hue 0 and sat 0.
         /// </summary>
-        public static HsvColor ToHsv(this object dmmy, int Red, int Green, int Blue)
+        public static HsvColor ToHsv(this object dummy, int Red, int Green, int Blue)
         {
-            double num = Red / 255.0;
-            double num2 = Green / 255.0;
-            double num3 = Blue / 255.0;
-            double num5 = 0.0;
-            double num6 = System.Math.Min(System.Math.Min(num, num2), num3);
-            double num7 = System.Math.Max(System.Math.Max(num, num2), num3);
-            double light = num7;
-            double num8 = num7 - num6;
+            double red = Red / 255.0;
+            double green = Green / 255.0;
+            double blue = Blue / 255.0;
+            double hue = 0.0;
+            double min = System.Math.Min(System.Math.Min(red, green), blue);
+            double max = System.Math.Max(System.Math.Max(red, green), blue);
+            double light = max;
+            double delta = max - min;
             double sat;
-            if (num7 == 0.0 || num8 == 0.0)
+            if (max == 0.0 || delta == 0.0)
             {
                 sat = 0.0;
             }
             else
             {
-                sat = num8 / num7;
+                sat = delta / max;
             }
             if (sat != 0.0)
             {
-                if (num == num7)
+                if (red == max)
                 {
-                    num5 = (num2 - num3) / num8;
+                    hue = (green - blue) / delta;
                 }
-                else if (num2 == num7)
+                else if (green == max)
                 {
-                    num5 = 2.0 + (num3 - num) / num8;
+                    hue = 2.0 + (blue - red) / delta;
                 }
-                else if (num3 == num7)
+                else if (blue == max)
                 {
-                    num5 = 4.0 + (num - num2) / num8;
+                    hue = 4.0 + (red - green) / delta;
                 }
             }
-            num5 *= 60.0;
+            hue *= 60.0;
             // Red as the maximum with blue above green gives a negative hue. For example,
             // (255,0,128) gives -30.1, which wraps to 329.
-            if (num5 < 0.0)
+            if (hue < 0.0)
             {
-                num5 += 360.0;
+                hue += 360.0;
             }
-            return new HsvColor((int)num5, (int)(sat * 100), (int)(light * 100));
+            return new HsvColor((int)hue, (int)(sat * 100), (int)(light * 100));
         }
         /// <summary>
         /// Polls every 100 ms until the control has a PresentationSource. Before that, FromVisual

@@ -63,20 +63,20 @@ namespace SyveTo.Common.UI
         /// runs the action directly, and a failure there is swallowed, so the caller never sees an
         /// exception from here.
         /// </summary>
-        static void DoActionOnUIThread(Action Poster)
+        static void DoActionOnUIThread(Action action)
         {
             // Instance must be set before any prompt is shown; a null Instance throws here.
             if (OfficeAppInstance.Instance.Dispatcher != null)
             {
                 try
                 {
-                    OfficeAppInstance.Instance.Dispatcher.Send(x => Poster(), null);
+                    OfficeAppInstance.Instance.Dispatcher.Send(x => action(), null);
                 }
                 catch
                 {
                     try
                     {
-                        Poster();
+                        action();
                     }
                     catch
                     {
@@ -85,7 +85,7 @@ namespace SyveTo.Common.UI
                 }
             }
             else
-                Poster();
+                action();
         }
 
         /// <summary>

@@ -106,9 +106,7 @@ namespace SyveTo.Common.UI.Panes
             NameScope.SetNameScope(this, scope);
 
             int count = 3;
-            List<DoubleAnimation> animList = new List<DoubleAnimation>();
-            Grid gridForAnim = null;
-            gridForAnim = lastGrid = new Grid();
+            Grid gridForAnim = lastGrid = new Grid();
             gridForAnim.VerticalAlignment = VerticalAlignment.Bottom;
             // Only one ring exists at a time; the earlier, faded grid is dropped here.
             gdViewSC.Children.Clear();
@@ -211,11 +209,11 @@ namespace SyveTo.Common.UI.Panes
 
                 border.Child = grid;
 
-                string name2 = string.Format("p{0}", i);
-                scope[name2] = border;
+                string borderName = string.Format("p{0}", i);
+                scope[borderName] = border;
                 border.Name = this.Name;
 
-                Storyboard.SetTargetName(border, name2);
+                Storyboard.SetTargetName(border, borderName);
 
                 gridForAnim.Children.Add(border);
 
@@ -225,8 +223,8 @@ namespace SyveTo.Common.UI.Panes
 
                 // The grid slides up by 55 inside a border that rotates about its centre. This
                 // places each icon on a circle of radius 55.
-                TranslateTransform tranform = new TranslateTransform(translateX, translateY);
-                grid.RenderTransform = tranform;
+                TranslateTransform transform = new TranslateTransform(translateX, translateY);
+                grid.RenderTransform = transform;
 
                 Storyboard animLayoutShow = new Storyboard();
                 animLayoutShow.BeginTime = durations[i];
@@ -237,18 +235,18 @@ namespace SyveTo.Common.UI.Panes
                 anim1.To = translateY2;
                 anim1.BeginTime = TimeSpan.FromSeconds(0);
                 anim1.Duration = TimeSpan.FromSeconds(0.5);
-                (grid.RenderTransform as TranslateTransform).BeginAnimation(TranslateTransform.YProperty, anim1);
+                transform.BeginAnimation(TranslateTransform.YProperty, anim1);
                 for (int j = 0; j < 3; j++)
                 {
                     DoubleAnimation anim = new DoubleAnimation();
-                    anim.SetValue(Storyboard.TargetNameProperty, name2);
+                    anim.SetValue(Storyboard.TargetNameProperty, borderName);
                     // Each icon turns to 360/count*i degrees: 0, 120 and 240 for the three icons.
                     anim.SetValue(Storyboard.TargetPropertyProperty, new PropertyPath("(UIElement.RenderTransform).(RotateTransform.Angle)")); double from = 360d / count * i;
 
                     // The turn is split into three equal steps. For i=2 the steps are 0→80, 80→160
                     // and 160→240.
-                    anim.From = ((double)from) / 3 * j; ;
-                    anim.To = ((double)from) / 3 * (j + 1); ;
+                    anim.From = from / 3 * j;
+                    anim.To = from / 3 * (j + 1);
                     anim.BeginTime = animsDuration[j];
                     anim.Duration = durationPerAnim[j];
                     animLayoutShow.Children.Add(anim);

@@ -83,10 +83,10 @@ namespace SyveTo.Common.UI.Panes
 
         private void btnRefreshSelGroup_Click(object sender, RoutedEventArgs e)
         {
-            ItemGroup ItemGroup = (sender as Button)?.CommandParameter as ItemGroup;
+            ItemGroup group = (sender as Button)?.CommandParameter as ItemGroup;
             // Each group that Recurse yields is refreshed, following only the ItemGroup children,
             // so contacts are skipped.
-            if (ItemGroup != null) foreach (var item in ItemGroup.Recurse((x) => x.Items.Select((v) => v as ItemGroup).Where((v) => v != null)))
+            if (group != null) foreach (var item in group.Recurse((x) => x.Items.Select((v) => v as ItemGroup).Where((v) => v != null)))
                     RefreshGroup(item);
         }
 
@@ -129,17 +129,17 @@ namespace SyveTo.Common.UI.Panes
             using (OfficeAppInstance.AddErrorHandler(req, errorHandler))
             { func(req).OnDone((error, value, text) =>
             {
-                var dst = DateTime.UtcNow.Subtract(st).TotalSeconds;
+                var elapsed = DateTime.UtcNow.Subtract(st).TotalSeconds;
                 // This keeps the wait overlay up for at least about a second so it does not
                 // flicker. For example, a reply after 0.3 s waits 1 s more, about 1.3 s in all,
                 // while a reply after 1.2 s goes on at once.
-                if (dst < 1.1) Thread.Sleep(1000);
+                if (elapsed < 1.1) Thread.Sleep(1000);
                 if (error != null)
                 {
                     ShowErrorMessage((error != null) ? error.ErrorMessage() : null);
                     return;
                 }
-                var unkown = "";
+                var message = "";
                 // Code 999 is the only success code. Any other code goes to onError and then to an
                 // error message.
                 if (value.code == 999)
@@ -151,7 +151,7 @@ namespace SyveTo.Common.UI.Panes
                 onError?.Invoke(value);
                 // A known code shows its mapped text. Otherwise, or when messages is null,
                 // UnknownError is shown with the server's msg appended.
-                ShowErrorMessage((messages?.TryGetValue(value.code, out unkown) ?? false) ? unkown: UnknownError.AppendLine(value.msg));
+                ShowErrorMessage((messages?.TryGetValue(value.code, out message) ?? false) ? message: UnknownError.AppendLine(value.msg));
             }).Start(); }
         }
 
@@ -344,12 +344,12 @@ namespace SyveTo.Common.UI.Panes
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             if (value == null) return null;
-            var Group = value.As<ItemGroup>();
-            if (Group == null) return value?.ToString();
+            var group = value.As<ItemGroup>();
+            if (group == null) return value?.ToString();
             // The count is appended only when it is nonzero, as in "Friends - 12". Groups without
             // a native group show their title alone.
-            if (Group._native != null && Group._native.numberofcontact !=0) return string.Format("{0} - {1}", Group.Title, Group._native.numberofcontact);
-            return Group.Title;
+            if (group._native != null && group._native.numberofcontact !=0) return string.Format("{0} - {1}", group.Title, group._native.numberofcontact);
+            return group.Title;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
@@ -559,13 +559,13 @@ namespace SyveTo.Common.UI.Panes
                 var path = "";
                 // All parts but the last are joined with '/'. A URI with one part makes Aggregate
                 // throw on an empty sequence, which leaves path empty.
-                try { path = parts.Skip(0).Reverse().Skip(1).Reverse().Reverse().Reverse().Aggregate((x, y )=> string.Format("{0}/{1}",x,y)); } catch { }
-                var f = parts.LastOrDefault();
-                var p = "pack://application:,,,/SyveTo.Common.UI;component/";
-                var FL = Combine(p, path, f);
+                try { path = parts.Reverse().Skip(1).Reverse().Aggregate((x, y )=> string.Format("{0}/{1}",x,y)); } catch { }
+                var fileName = parts.LastOrDefault();
+                var root = "pack://application:,,,/SyveTo.Common.UI;component/";
+                var uri = Combine(root, path, fileName);
                 var image = new BitmapImage();
                 image.BeginInit();
-                image.UriSource = new Uri(FL);
+                image.UriSource = new Uri(uri);
                 image.EndInit();
                 return image;
             }

@@ -120,12 +120,12 @@ namespace SyveTo.Common.UI.Panes
                 this.DispatchAction(() =>
                 {
                     unSorted.Items.Clear();
-                    var mm = res.contacts.Select(x => new BaseItem
+                    var items = res.contacts.Select(x => new BaseItem
                     {
                         Title = x.name,
                         _native = x
                     });
-                    foreach (var x in mm)
+                    foreach (var x in items)
                     {
                         unSorted.Items.Add(x);
                     }
@@ -222,12 +222,12 @@ namespace SyveTo.Common.UI.Panes
                     {
                         group.Items.Remove(x);
                     }
-                    var mm = contacts.Select(x => new BaseItem
+                    var items = contacts.Select(x => new BaseItem
                     {
                         Title = x.name,
                         _native = x
                     });
-                    foreach (var x in mm)
+                    foreach (var x in items)
                     {
                         group.Items.Add(x);
                     }
@@ -400,12 +400,12 @@ namespace SyveTo.Common.UI.Panes
             {
                 func(req).OnDone((error, value, text) =>
                {
-                   var bbb = DateTime.UtcNow.Subtract(st).TotalSeconds;
+                   var elapsed = DateTime.UtcNow.Subtract(st).TotalSeconds;
                    // A reply that arrives less than 1.1 s after the request is held a further
                    // second, so 0.3 s becomes about 1.3 s. The wait overlay is therefore never
                    // dismissed sooner, and the thread running this callback is blocked for that
                    // second.
-                   if (bbb < 1.1) Thread.Sleep(1000);
+                   if (elapsed < 1.1) Thread.Sleep(1000);
                    if (error != null)
                    {
                        this.ShowErrorMessage(error != null ? error.ErrorMessage() : null);
@@ -470,9 +470,8 @@ namespace SyveTo.Common.UI.Panes
             // The list is flattened to include nested subgroups, so a contact can be added to a
             // group at any depth.
             var mainGroup = this.tree.ItemsSource?.OfType<ItemGroup>()?.ToList()?.SelectMany(kv => kv.Recurse(x => x.Items.Select(v => v as ItemGroup).Where(v => v != null)));
-            var collection = mainGroup;
-            this.ViewModel.MainGroups = new ObservableCollection<ItemGroup>(collection ?? new List<ItemGroup>());
-            this.ViewModel.SelectedMainGroup = collection?.FirstOrDefault();
+            this.ViewModel.MainGroups = new ObservableCollection<ItemGroup>(mainGroup ?? new List<ItemGroup>());
+            this.ViewModel.SelectedMainGroup = mainGroup?.FirstOrDefault();
             this.gdAddContact.Fade(true);
         }
 
@@ -581,7 +580,7 @@ namespace SyveTo.Common.UI.Panes
             try
             {
                 var wnd = OfficeAppInstance.Instance.ActiveWindowHandle;
-                new WindowInteropHelper(imEx).Owner = (nint)wnd;
+                new WindowInteropHelper(imEx).Owner = wnd;
             }
             catch
             { }

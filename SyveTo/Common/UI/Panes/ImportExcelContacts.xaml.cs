@@ -44,14 +44,14 @@ namespace SyveTo.Common.UI.Panes
             using (OfficeAppInstance.AddErrorHandler(req, (error) => { this.ShowErrorMessage(error?.ErrorMessage()); this.gdWait.Fade(false, 0); }))
                 func(req).OnDone((error, value, text) =>
                 {
-                    var ms = DateTime.UtcNow.Subtract(st).TotalSeconds;
+                    var elapsed = DateTime.UtcNow.Subtract(st).TotalSeconds;
                     // Holds the callback for about a second whenever the request took under 1.1 s,
                     // so the wait overlay is not just a flicker.
-                    if (ms < 1.100) Thread.Sleep(1000);
+                    if (elapsed < 1.100) Thread.Sleep(1000);
                     if (error != null) { this.ShowErrorMessage(error?.ErrorMessage()); }
                     else
                     {
-                        var tmp = "";
+                        var message = "";
                         // 999 is the only code treated as success. Any other code is looked up in
                         // the messages table, and unknown codes show UnknownError followed by the
                         // server's msg text.
@@ -63,7 +63,7 @@ namespace SyveTo.Common.UI.Panes
                         else
                         {
                             onError?.Invoke(value);
-                            this.ShowErrorMessage(messages?.TryGetValue(value.code, out tmp) == true ? tmp : UnknownError.AppendLine(value.msg));
+                            this.ShowErrorMessage(messages?.TryGetValue(value.code, out message) == true ? message : UnknownError.AppendLine(value.msg));
                         }
                     }
                 }).Start();
@@ -193,14 +193,14 @@ namespace SyveTo.Common.UI.Panes
                         try
                         {
                             // Contacts without a mobile number are left out.
-                            var lst = OfficeAppInstance.Instance.OutlookContacts().Where(x => !x.Mobile.IsEmpty()).Select(v => new Contact
+                            var contacts = OfficeAppInstance.Instance.OutlookContacts().Where(x => !x.Mobile.IsEmpty()).Select(v => new Contact
                             {
                                 Email = v.Email,
                                 Mobile = v.Mobile,
                                 Name = v.Name,
                             }).ToList();
 
-                            this.DispatchAction(() => ViewModel.Numbers = lst);
+                            this.DispatchAction(() => ViewModel.Numbers = contacts);
                         }
                         catch { }
                     }).Start();
@@ -214,13 +214,13 @@ namespace SyveTo.Common.UI.Panes
             this.ContentRendered += ImportExcelContacts_ContentRendered;
         }
 
-        public void SetupAppType(bool IsOutlook)
+        public void SetupAppType(bool isOutlook)
         {
-            this.MailHeader.Visibility = IsOutlook ? Visibility.Visible : Visibility.Collapsed;
-            this.gdSelNumberColumn.Visibility = !IsOutlook ? Visibility.Visible : Visibility.Collapsed;
-            this.gdSelNameColumn.Visibility = !IsOutlook ? Visibility.Visible : Visibility.Collapsed;
+            this.MailHeader.Visibility = isOutlook ? Visibility.Visible : Visibility.Collapsed;
+            this.gdSelNumberColumn.Visibility = !isOutlook ? Visibility.Visible : Visibility.Collapsed;
+            this.gdSelNameColumn.Visibility = !isOutlook ? Visibility.Visible : Visibility.Collapsed;
 
-            if (IsOutlook)
+            if (isOutlook)
             {
                 // Removing index 1 twice drops the name-column row and then the mobile-column row,
                 // which has shifted into index 1. This depends on the child order in the XAML
@@ -254,8 +254,7 @@ namespace SyveTo.Common.UI.Panes
                         {
                             // Flattens the group tree, including nested ItemGroup items, and keeps
                             // only groups that have a _native value.
-                            var tmp = res.groups.Select(x => ContactSelector.ToViewGroup(x)).OfType<ItemGroup>().SelectMany(group => Exts.Recurse(group, x => x.Items.Select(v => v as ItemGroup).Where(v => v != null))).Where(x => x._native != null).ToList();
-                            ViewModel.Groups = tmp.ToList();
+                            ViewModel.Groups = res.groups.Select(x => ContactSelector.ToViewGroup(x)).OfType<ItemGroup>().SelectMany(group => Exts.Recurse(group, x => x.Items.Select(v => v as ItemGroup).Where(v => v != null))).Where(x => x._native != null).ToList();
                             // The first group is preselected so Import has a target right after a
                             // refresh.
                             ViewModel.SelectedGroup = ViewModel.Groups.FirstOrDefault();

@@ -68,17 +68,17 @@ namespace SyveTo.Common.UI.Panes
             var count = 2;
             var loc = new object();
 
-            var Errors = new List<string>();
+            var errors = new List<string>();
             // Both callbacks can add errors, so the list is locked. Null entries from onError are
             // filtered out later by the IsEmpty check.
-            Action<string> addError = error => { lock (Errors) Errors.Add(error); };
+            Action<string> addError = error => { lock (errors) errors.Add(error); };
             Func<int> decrease = () => { lock (loc) return --count; };
 
             Action done = () =>
             {
                 // Duplicate messages, for example the same connection error from both requests,
                 // are shown once. Several distinct errors are joined after a header line.
-                var ers = Errors.Where(x => !Exts.IsEmpty(x)).Distinct().ToList();
+                var ers = errors.Where(x => !Exts.IsEmpty(x)).Distinct().ToList();
                 var message = "";
                 if (ers.Count > 1) message = (isAr ? "حدثت عدة أخطاء عند تحديث جهات الإتصال و اسماء المرسلين: \r\n" : "few errors occurred while trying to refresh contacts and sender names: \r\n") + ers.Aggregate((i, j) => $"{i},{j}");
                 else if (ers.Count == 1) message = ers[0];
@@ -159,13 +159,13 @@ namespace SyveTo.Common.UI.Panes
 
         private void tree_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            var sitem = tree.SelectedItem as BaseItem;
+            var item = tree.SelectedItem as BaseItem;
             // The unsorted placeholder group cannot be added as a recipient, and an item already
             // in the box is not added twice.
-            if (sitem != null)
-                if (sitem != DataModel.unSorted)
-                    if (!tbxPhones.GetItems().Any(x => x.Equals(sitem)))
-                        tbxPhones.InsertItem(sitem);
+            if (item != null)
+                if (item != DataModel.unSorted)
+                    if (!tbxPhones.GetItems().Any(x => x.Equals(item)))
+                        tbxPhones.InsertItem(item);
             e.Handled = true;
         }
 
@@ -190,13 +190,13 @@ namespace SyveTo.Common.UI.Panes
             var count = 1;
             var loc = new object();
 
-            var Errors = new List<string>();
-            Action<string> addError = error => { lock (Errors) Errors.Add(error); };
+            var errors = new List<string>();
+            Action<string> addError = error => { lock (errors) errors.Add(error); };
             Func<int> decrease = () => { lock (loc) { return --count; } };
 
             Action done = () =>
             {
-                var ers = Errors.Where(x => !Exts.IsEmpty(x)).Distinct().ToList();
+                var ers = errors.Where(x => !Exts.IsEmpty(x)).Distinct().ToList();
                 var message = "";
                 if (ers.Count > 1) message = (isAr ? "حدثت عدة أخطاء عند تحديث جهات الإتصال: \r\n" : "few errors occurred while trying to refresh contacts : \r\n") + ers.Aggregate((i, j) => $"{i},{j}");
                 else if (ers.Count == 1) message = ers[0];
@@ -218,7 +218,7 @@ namespace SyveTo.Common.UI.Panes
             DoRefreshContacts(onError, addError, req, decrease, done);
         }
 
-        private void DoRefreshSenders(Action<Exception> errorAct, Action<string> addError, BaseReq req, Func<int> decrease, Action Done)
+        private void DoRefreshSenders(Action<Exception> errorAct, Action<string> addError, BaseReq req, Func<int> decrease, Action done)
         {
             using (OfficeAppInstance.AddErrorHandler(req, errorAct))
             OfficeAppInstance.Api.GetUserSender(req).OnDone((err, res, text) =>
@@ -251,11 +251,11 @@ namespace SyveTo.Common.UI.Panes
                     addError(message);
                 }
                 if (decrease() == 0)
-                    Done();
+                    done();
             }).Start();
         }
 
-        private void DoRefreshContacts(Action<Exception> errorAct, Action<string> addError, BaseReq req, Func<int> decrease, Action Done)
+        private void DoRefreshContacts(Action<Exception> errorAct, Action<string> addError, BaseReq req, Func<int> decrease, Action done)
         {
             using (OfficeAppInstance.AddErrorHandler(req, errorAct))
                 OfficeAppInstance.Api.GetUserGroup(req).OnDone((err, res, str) =>
@@ -287,7 +287,7 @@ namespace SyveTo.Common.UI.Panes
                         string defMessage = isAr ? "حدث خطأ عند محاولة البحث عن مجموعات جهات الاتصال" : "An error occurred while trying to find contact groups";
                         addError(ErrorCodes.UserGroupsErrorCodes.TryGetValue(res.code, out message) ? message : defMessage);
                     }
-                    if (decrease() == 0) Done();
+                    if (decrease() == 0) done();
                 }).Start();
         }
 
@@ -424,13 +424,13 @@ namespace SyveTo.Common.UI.Panes
             var count = 1;
             var loc = new object();
 
-            var Errors = new List<string>();
-            Action<string> addError = error => { lock (Errors) Errors.Add(error); };
+            var errors = new List<string>();
+            Action<string> addError = error => { lock (errors) errors.Add(error); };
             Func<int> decrease = () => { lock (loc) return --count; };
 
             Action done = () =>
             {
-                var ers = Errors.Where(x => !Exts.IsEmpty(x)).Distinct().ToList();
+                var ers = errors.Where(x => !Exts.IsEmpty(x)).Distinct().ToList();
                 var message = "";
                 if (ers.Count > 1) message = (isAr ? "حدثت عدة أخطاء عند تحديث اسماء المرسلين: \r\n" : "few errors occurred while trying to refresh senders : \r\n") + ers.Aggregate((i, j) => $"{i},{j}");
                 else if (ers.Count == 1) message = ers[0];
@@ -448,19 +448,19 @@ namespace SyveTo.Common.UI.Panes
         }
 
         /// <summary>
-        /// True only when the character appears in the text table, so a single character outside it
+        /// True only when the character appears in englishCharacters, so a single character outside it
         /// makes the whole body use the 70-character limit.
         /// </summary>
         private bool isEnglishMessageCharacter(char v)
         {
-            return text.Contains(v);
+            return englishCharacters.Contains(v);
         }
 
         /// <summary>
         /// The lookup table for isEnglishMessageCharacter. It includes both line-break characters,
         /// so typing Enter keeps the body on the 160-character limit.
         /// </summary>
-        static readonly string text = "\n\r @£$¥èéùìòÇØøÅåΔ_ΦΓΛΩΠΨΣΘΞ^{}\\[~]|€ÆæßÉ!\"#¤%&'()*+,-./0123456789:;<=>?¡ABCDEFGHIJKLMNOPQRSTUVWXYZÄÖÑÜ§¿abcdefghijklmnopqrstuvwxyzäöñüà";
+        static readonly string englishCharacters = "\n\r @£$¥èéùìòÇØøÅåΔ_ΦΓΛΩΠΨΣΘΞ^{}\\[~]|€ÆæßÉ!\"#¤%&'()*+,-./0123456789:;<=>?¡ABCDEFGHIJKLMNOPQRSTUVWXYZÄÖÑÜ§¿abcdefghijklmnopqrstuvwxyzäöñüà";
 
 
         /// <summary>
@@ -473,7 +473,7 @@ namespace SyveTo.Common.UI.Panes
             var text = sender?.As<TextBox>()?.Text ?? "";
             var count = text.Where(x => x != '\r').Count();
             var isEng = text.All(isEnglishMessageCharacter);
-            // A single message holds 160 characters when every character is in the text table,
+            // A single message holds 160 characters when every character is in englishCharacters,
             // otherwise 70. Once the body exceeds one message, each part holds 157 or 67, so 161
             // table characters give ceil(161 / 157) = 2 messages and 140 other characters give
             // ceil(140 / 67) = 3.
@@ -484,7 +484,7 @@ namespace SyveTo.Common.UI.Panes
             else if (limit == 160 && count > 160)
                 limit = 157;
 
-            var messagesCount = Math.Ceiling((double)count / limit);
+            var messagesCount = Math.Ceiling(count / limit);
 
             lblCharsCount.Text = count.ToString();
             // An empty body still shows 1 message, because Math.Ceiling(0 / limit) is 0 and the
@@ -546,10 +546,10 @@ namespace SyveTo.Common.UI.Panes
                     }
                     else
                     {
-                        string message2;
-                        if (!ErrorCodes.NewSender.TryGetValue(res.code, out message2))
-                            message2 = !isAr ? "An error occurred while trying to reqiest new sender name" : "حدث خطأ عند محاولة طلب اسم مرسل جديد !";
-                        ShowMessage(message2);
+                        string message;
+                        if (!ErrorCodes.NewSender.TryGetValue(res.code, out message))
+                            message = !isAr ? "An error occurred while trying to reqiest new sender name" : "حدث خطأ عند محاولة طلب اسم مرسل جديد !";
+                        ShowMessage(message);
                     }
                 }).Start();
             };

@@ -56,19 +56,19 @@ namespace SyveTo.Common.UI.Panes {
 				// Every segment but the last becomes the folder, and the colour folder is put in
 				// front of the file name, e.g. "Images/a.png" becomes ".../Images/green/a.png" in
 				// Excel and ".../Images/blue/a.png" elsewhere.
-				var xx = URI.Split(new char[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries);
+				var parts = URI.Split(new char[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries);
 				string folder = "";
 				try {
 					// Aggregate throws on an empty sequence, which a single-segment URI produces;
 					// the catch keeps the folder empty.
-					folder = xx.
+					folder = parts.
 							Reverse().
 							Skip(1).
 							Reverse().
 							Aggregate((x, y) => string.Format("{0}/{1}", x, y));
 				} catch { }
 
-				var fileName = xx.LastOrDefault();
+				var fileName = parts.LastOrDefault();
 				// When no Office instance is present, the green (Excel) images are used.
 				bool isExcel = OfficeAppInstance.Instance?.IsExcel ?? true;
 				var mainRoot = "pack://application:,,,/SyveTo.Common.UI;component/";
@@ -80,7 +80,7 @@ namespace SyveTo.Common.UI.Panes {
 				retval.EndInit();
 
 				return retval;
-			} catch (Exception x) {
+			} catch {
 				return null;
 			}
 		}
@@ -215,13 +215,13 @@ namespace SyveTo.Common.UI.Panes {
 					try {
 						var msg = isAr ? "هل تريد ايقاف عملية التنزيل ؟!" : "Are you sure you want to stop downloading";
 						var title = isAr ? "تأكيد" : "Confirm";
-						var rr = MessageBox.Show(msg, title,
+						var stop = MessageBox.Show(msg, title,
 							MessageBoxButton.YesNo, MessageBoxImage.Warning,
 							MessageBoxResult.Yes,
 							isAr ? MessageBoxOptions.RightAlign | MessageBoxOptions.RtlReading : MessageBoxOptions.None)
 							== MessageBoxResult.Yes;
 
-						if (rr)
+						if (stop)
 							exportingThread.Abort();
 						else
 							c.Cancel = true;
@@ -393,8 +393,8 @@ namespace SyveTo.Common.UI.Panes {
 
 		private string SelectFolder() {
 			var dialog = new VistaFolderBrowserDialog();
-			var rr = dialog.ShowDialog(this);
-			if (rr == true)
+			var result = dialog.ShowDialog(this);
+			if (result == true)
 				return dialog.SelectedPath;
 			return null;
 		}
@@ -477,7 +477,6 @@ namespace SyveTo.Common.UI.Panes {
 
 		private void RunBinRequest<TReq>(TReq req, Func<TReq, BinResult> func, Action<Exception> onDone, OnDataReaded onProgress) where TReq : AbstractReq {
 			SyveTo.Common.UI.Exts.Fade(gdWait, true, 0);
-			var st = DateTime.UtcNow;
 
 			Action<Exception> err = error => {
 				ShowErrorMessage(error != null ? error.ErrorMessage() : null);
@@ -547,8 +546,8 @@ namespace SyveTo.Common.UI.Panes {
 						// The wait overlay is kept up for at least about a second, so a fast reply
 						// does not just flash it; when the first second has not passed, the sleep
 						// is a full second.
-						var elapsedS = DateTime.UtcNow.Subtract(st).TotalSeconds;
-						if (elapsedS < 1.1)
+						var elapsed = DateTime.UtcNow.Subtract(st).TotalSeconds;
+						if (elapsed < 1.1)
 							Thread.Sleep(1000);
 
 						if (error != null) {
@@ -586,9 +585,9 @@ namespace SyveTo.Common.UI.Panes {
 
 		private void btnMessageYes_Click(object sender, RoutedEventArgs e) {
 			SyveTo.Common.UI.Exts.Fade(gdMessage, false, 0);
-			var y = OnMessageYes;
+			var onYes = OnMessageYes;
 			OnMessageYes = null;
-			y?.Invoke();
+			onYes?.Invoke();
 		}
 		#endregion
 	}
