@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using Microsoft.Office.Interop.Excel;
 using Microsoft.Office.Tools;
 using SyveTo.Common.UI.Panes;
 using System.Windows.Controls;
@@ -155,8 +154,8 @@ namespace SyveTo.Excel
                 // The title parameter is always overwritten, so every pane shows the same caption
                 // whatever the caller passes.
                 title = "SyveTo";
-                dynamic currentHwnd = Globals.ThisAddIn.Application.ActiveWindow;
-                dynamic lastHwnd = currentHwnd;
+                dynamic activeWindow = Globals.ThisAddIn.Application.ActiveWindow;
+                dynamic paneWindow = activeWindow;
                 foreach (var pane in Globals.ThisAddIn.CustomTaskPanes.ToList())
                 {
 
@@ -164,12 +163,12 @@ namespace SyveTo.Excel
                     {
                         if (pane.Visible)
                         {
-                            lastHwnd = pane.Window;
+                            paneWindow = pane.Window;
 
                             // Task panes can be attached to a different workbook window, so a pane
                             // only counts as already shown when its window matches the active one,
                             // compared by reference or by Hwnd.
-                            if (lastHwnd == currentHwnd || lastHwnd.Hwnd == currentHwnd.Hwnd)
+                            if (paneWindow == activeWindow || paneWindow.Hwnd == activeWindow.Hwnd)
                             {
                                 var host = pane.Control.Controls[0] as System.Windows.Forms.Integration.ElementHost;
                                 // Returning early leaves the existing pane in place, so clicking
@@ -206,30 +205,30 @@ namespace SyveTo.Excel
                 // from this ribbon is open across all windows.
                 HideAllPanes();
 
-                Microsoft.Office.Tools.CustomTaskPane pane2 = null;
+                Microsoft.Office.Tools.CustomTaskPane newPane = null;
                 // Create a new instance of a user control.
-                System.Windows.Forms.UserControl rtlSettingsTaskPaneView = new System.Windows.Forms.UserControl
+                System.Windows.Forms.UserControl taskPaneView = new System.Windows.Forms.UserControl
                 {
                     Dock = System.Windows.Forms.DockStyle.Fill
                 };
                 // Create an ElementHost control to add the user control to the task pane.
-                System.Windows.Forms.Integration.ElementHost elementHost1 =
+                System.Windows.Forms.Integration.ElementHost elementHost =
                     new System.Windows.Forms.Integration.ElementHost();
-                elementHost1.Dock = System.Windows.Forms.DockStyle.Fill;
-                rtlSettingsTaskPaneView.Controls.Add(elementHost1);
-                elementHost1.Child = control;
+                elementHost.Dock = System.Windows.Forms.DockStyle.Fill;
+                taskPaneView.Controls.Add(elementHost);
+                elementHost.Child = control;
                 // The pane is bound to the window that was active when the method began, not to
                 // whichever window is active later.
-                pane2 = Globals.ThisAddIn.CustomTaskPanes.Add(rtlSettingsTaskPaneView, title, currentHwnd);
-                pane2.Width = width;
-                pane2.Visible = true;
+                newPane = Globals.ThisAddIn.CustomTaskPanes.Add(taskPaneView, title, activeWindow);
+                newPane.Width = width;
+                newPane.Visible = true;
 
                 // The pane width is given in pixels and does not follow DPI on its own, so it is
                 // rescaled whenever the DPI changes. For example, 410 at a factor of 1.5 gives
                 // 615.
                 Common.UI.Exts.MonitorDPI(control, (x, y) =>
                 {
-                    pane2.Width = (int)(width * (x));
+                    newPane.Width = (int)(width * x);
                 });
 
             }
@@ -399,26 +398,26 @@ namespace SyveTo.Excel
             int rows = activeSheet.Cells.SpecialCells(XlCellType.xlCellTypeLastCell).Row;
             int columns = activeSheet.Cells.SpecialCells(XlCellType.xlCellTypeLastCell).Column;
 
-            foreach (Range cr in activeRange.Cells)
+            foreach (Range cell in activeRange.Cells)
             {
                 string val;
                 try
                 {
-                    int r = cr.Row;
-                    int co = cr.Column;
+                    int row = cell.Row;
+                    int column = cell.Column;
 
                     // Cells come row by row, so the loop stops at the first cell past the last row;
                     // a cell past the last column holds nothing and is skipped.
-                    if (r > rows)
+                    if (row > rows)
                     {
                         break;
                     }
-                    if (co > columns)
+                    if (column > columns)
                     {
                         continue;
                     }
 
-                    Range range = activeSheet.Cells[r, co];
+                    Range range = activeSheet.Cells[row, column];
 
                     // An empty cell gives an empty string, and any other value is turned into its
                     // string form. A cell that throws is skipped, so results can be fewer than the
@@ -515,14 +514,14 @@ namespace SyveTo.Excel
 
         private void btnUpload_Click(object sender, RibbonControlEventArgs e)
         {
-            var wndow = new ImportExcelContacts();
+            var window = new ImportExcelContacts();
             // Groups are loaded once the window is visible. Errors are ignored so the dialog still
             // opens even if loading fails.
-            wndow.OnShown += delegate {
+            window.OnShown += delegate {
 
                 try
                 {
-                    wndow.RefreshGroups();
+                    window.RefreshGroups();
                 }
                 catch
                 {
@@ -534,33 +533,33 @@ namespace SyveTo.Excel
             try
             {
 
-                var handler = OfficeAppInstance.Instance.ActiveWindowHandle;
+                var handle = OfficeAppInstance.Instance.ActiveWindowHandle;
                 // The helper is created only to set the owner window handle, so the dialog stays
                 // on top of Excel and centres on it. If that fails, the dialog falls back to
                 // centring on the screen.
-                new System.Windows.Interop.WindowInteropHelper(wndow)
+                new System.Windows.Interop.WindowInteropHelper(window)
                 {
-                    Owner = handler
+                    Owner = handle
 
                 };
 
-                wndow.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
+                window.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
             }
             catch
             {
-                wndow.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen;
+                window.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen;
             }
-            wndow.ShowDialog();
+            window.ShowDialog();
 
         }
 
         private void btnDownload_Click(object sender, RibbonControlEventArgs e)
         {
-            var wndow = new ExportGroups();
-            wndow.OnShown += delegate {
+            var window = new ExportGroups();
+            window.OnShown += delegate {
                 try
                 {
-                    wndow.RefreshGroups();
+                    window.RefreshGroups();
                 }
                 catch
                 {
@@ -571,15 +570,15 @@ namespace SyveTo.Excel
             try
             {
 
-                var handler = OfficeAppInstance.Instance.ActiveWindowHandle;
-                new System.Windows.Interop.WindowInteropHelper(wndow) { Owner = handler };
-                wndow.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
+                var handle = OfficeAppInstance.Instance.ActiveWindowHandle;
+                new System.Windows.Interop.WindowInteropHelper(window) { Owner = handle };
+                window.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
             }
             catch
             {
-                wndow.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen;
+                window.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen;
             }
-            wndow.ShowDialog();
+            window.ShowDialog();
         }
 
         public void RaiseInvalidVersion()

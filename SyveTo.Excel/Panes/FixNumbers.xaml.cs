@@ -31,10 +31,10 @@ namespace SyveTo.Excel.Panes
 
         private void btnCorrect_Click(object sender, RoutedEventArgs e)
         {
-            var selec = (Globals.ThisAddIn.Application.Selection as Microsoft.Office.Interop.Excel.Range);
-            Microsoft.Office.Interop.Excel.Worksheet currentsheet = Globals.ThisAddIn.Application.ActiveSheet;
-            int lastrow = currentsheet.Cells.SpecialCells(Microsoft.Office.Interop.Excel.XlCellType.xlCellTypeLastCell).Row;
-            foreach (var item in selec.Cells)
+            var selection = Globals.ThisAddIn.Application.Selection as Microsoft.Office.Interop.Excel.Range;
+            Microsoft.Office.Interop.Excel.Worksheet currentSheet = Globals.ThisAddIn.Application.ActiveSheet;
+            int lastRow = currentSheet.Cells.SpecialCells(Microsoft.Office.Interop.Excel.XlCellType.xlCellTypeLastCell).Row;
+            foreach (var item in selection.Cells)
             {
                 
 
@@ -50,10 +50,10 @@ namespace SyveTo.Excel.Panes
 
                     // This stops at the sheet's last used row, so selecting whole columns does not
                     // walk every empty row.
-                    if (row > lastrow)
+                    if (row > lastRow)
                         break;
 
-                    Microsoft.Office.Interop.Excel.Range cell = currentsheet.Cells[row, col];
+                    Microsoft.Office.Interop.Excel.Range cell = currentSheet.Cells[row, col];
 
                     string val = (cell.Value ?? "").ToString();
                     // An empty cell makes Substring throw here, and the catch below skips that
@@ -76,7 +76,7 @@ namespace SyveTo.Excel.Panes
                     if (action == "00" && DataModel.RemoveZeros)
                         cell.Value = val = val.Substring(2);
 
-                    int validlength = Convert.ToInt32(DataModel.ValidationLength);
+                    int validLength = DataModel.ValidationLength;
 
                     if (DataModel.RemoveSymbolsAndLetters)
                         cell.Value = val = System.Text.RegularExpressions.Regex.Replace(val, "[^0-9]+", "");
@@ -84,34 +84,34 @@ namespace SyveTo.Excel.Panes
 
                     // This prepends the code however many digits are missing. With 972 and length
                     // 12, "501234567" becomes "972501234567".
-                    if (val.Length < validlength && DataModel.ValidateLength && DataModel.AddNationalAbb)
+                    if (val.Length < validLength && DataModel.ValidateLength && DataModel.AddNationalAbb)
                         cell.Value = val = DataModel.NationalAbb.ToString() + cell.Value;
 
                     cell.ColumnWidth = 15;
 
-                    if (val.Length == validlength)
+                    if (val.Length == validLength)
                     {
-                        string space = "";
+                        string numberFormat = "";
 
                         // This builds one zero per expected digit, so length 12 gives
                         // "000000000000".
-                        for (int i = 1; i <= validlength; i++)
-                            space += "0";
+                        for (int i = 1; i <= validLength; i++)
+                            numberFormat += "0";
 
-                        cell.NumberFormat = space;
+                        cell.NumberFormat = numberFormat;
 
                         // The value is re-read so the checks below test what the cell now holds.
                         val = (cell.Value ?? "").ToString();
                     }
 
-                    var Regex = new System.Text.RegularExpressions.Regex("^[0-9]+$");
+                    var digitsOnly = new System.Text.RegularExpressions.Regex("^[0-9]+$");
 
                     if (DataModel.ColorizeCorrect)
                         cell.Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Green);
 
                     // Green is set first and red overrides it, so with ColorizeWrong off every
                     // processed cell ends up green.
-                    if ((val.Length != validlength || !Regex.IsMatch(val)) &&  DataModel.ColorizeWrong)
+                    if ((val.Length != validLength || !digitsOnly.IsMatch(val)) &&  DataModel.ColorizeWrong)
                     {
                         cell.Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Red);
                     }

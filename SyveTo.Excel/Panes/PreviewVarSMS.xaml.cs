@@ -87,21 +87,21 @@ namespace SyveTo.Excel.Panes {
               // A header "Name" gives the placeholder "{Name}". Replace consumes every occurrence,
               // so with duplicate headers the first column fills the preview while the last column
               // wins in jobj.
-              string mustRemove = string.Format("{{{0}}}", messageHeader);
-              dynamic templCell = sheet.Cells[x, i];
-              string temp = (templCell.Value ?? "").ToString();
-              msg = msg.Replace(mustRemove, temp);
+              string placeholder = string.Format("{{{0}}}", messageHeader);
+              dynamic valueCell = sheet.Cells[x, i];
+              string value = (valueCell.Value ?? "").ToString();
+              msg = msg.Replace(placeholder, value);
               // The raw value per header is what gets sent. The substituted msg only feeds the
               // preview.
-              jobj[messageHeader] = temp;
-            } catch (Exception e) {
+              jobj[messageHeader] = value;
+            } catch {
               continue;
             }
           }
           string phone = "";
           try {
             phone = (phonesCell.Value ?? "").ToString();
-          } catch (Exception e2) {
+          } catch {
           }
           AddToView(phone, msg);
           Vars.Add(jobj);
@@ -138,13 +138,11 @@ namespace SyveTo.Excel.Panes {
 
         // A row's cells are enumerated one after another, so comparing with the previous row reads
         // each selected row once.
-        int preVal = -1;
+        int previousRow = -1;
         foreach(Range item in sel.Cells) {
-          int val = item.Row;
-          if(val == preVal) continue;
-          preVal = val;
-          int val2 = item.Column;
-          int x = val;
+          int x = item.Row;
+          if(x == previousRow) continue;
+          previousRow = x;
           // Row 1 holds the headers, not a recipient.
           if(x == 1) continue;
           // Rows past the last used cell hold no data.
@@ -158,19 +156,19 @@ namespace SyveTo.Excel.Panes {
             try {
               dynamic messageHeaderCell = sheet.Cells[1, i];
               string messageHeader = (messageHeaderCell.Value ?? "").ToString();
-              string mustRemove = string.Format("{{{0}}}", messageHeader);
-              dynamic templCell = sheet.Cells[x, i];
-              string temp = (templCell.Value ?? "").ToString();
-              msg = msg.Replace(mustRemove, temp);
-              jobj[messageHeader] = temp;
-            } catch (Exception e) {
+              string placeholder = string.Format("{{{0}}}", messageHeader);
+              dynamic valueCell = sheet.Cells[x, i];
+              string value = (valueCell.Value ?? "").ToString();
+              msg = msg.Replace(placeholder, value);
+              jobj[messageHeader] = value;
+            } catch {
               continue;
             }
           }
           string phone = "";
           try {
             phone = (phonesCell.Value ?? "").ToString();
-          } catch (Exception e2) {
+          } catch {
           }
           AddToView(phone, msg);
           Vars.Add(jobj);
@@ -227,20 +225,20 @@ namespace SyveTo.Excel.Panes {
         // Sorted distinct headers are renamed to single letters: "Name","Phone" become "a","b".
         // More than 52 distinct headers overruns letters and throws, which is caught below and
         // shown as an error.
-        var mr = Vars.Select(n => ((IDictionary<string, JToken>)n).Keys).SelectMany(x => x).Distinct().OrderBy(x => x);
+        var headers = Vars.Select(n => ((IDictionary<string, JToken>)n).Keys).SelectMany(x => x).Distinct().OrderBy(x => x);
         char[] letters =
           Enumerable.Range(0, 26).Select(x => (char)('a' + x))
           .Concat(Enumerable.Range(0, 26).Select(x => (char)('A' + x)))
           .ToArray();
 
-        var mr2 = mr.Select((v, i) =>
+        var shortKeys = headers.Select((v, i) =>
         letters[i].ToString());
 
         // mapper[numbersKey] throws if the phone header is absent from the rows read; that is also
         // reported through ShowErrorMessage.
-        var mapper = mr.Zip(mr2, (a, b) => new KeyValuePair<string, string>(a, b)).ToDictionary(x => x.Key, x => x.Value);
+        var mapper = headers.Zip(shortKeys, (a, b) => new KeyValuePair<string, string>(a, b)).ToDictionary(x => x.Key, x => x.Value);
 
-        var overMe = Vars.Select(x => {
+        var rows = Vars.Select(x => {
           JObject res = new JObject();
           foreach(var item in x) {
             res[mapper[item.Key]] = item.Value;
@@ -258,19 +256,19 @@ namespace SyveTo.Excel.Panes {
         SendVarSmsReq req = new SendVarSmsReq() {
           user = OfficeAppInstance.LoginInfo?.user,
           pass = OfficeAppInstance.LoginInfo?.pass,
-          data = overMe,
+          data = rows,
           message = string.Intern(new string((template??"").Where(x => x != '\r').ToArray() ?? new char[0])),
           numbers_key = mapper[numbersKey],
           sender_name = SelectedSender?.text
         };
 
         var sTime = DateTime.UtcNow;
-        Action<Exception> Error = (Exception error) => {
+        Action<Exception> onError = (Exception error) => {
           ShowErrorMessage(error != null ? error.ErrorMessage() : null);
           Exts.Fade(gdWait, false, 0);
         };
         Exts.Fade(gdWait, true, 0);
-        using (OfficeAppInstance.AddErrorHandler(req, Error))
+        using (OfficeAppInstance.AddErrorHandler(req, onError))
         (runningSend = OfficeAppInstance.Api.SendVarSms(req).OnDone((err, res, str) => {
 
           // Keeps the wait overlay up for at least about a second, even on a fast reply.
@@ -301,8 +299,8 @@ namespace SyveTo.Excel.Panes {
             ShowErrorMessage(message);
           });
         })).Start();
-      } catch(Exception ecx) {
-        ShowErrorMessage(ecx.ErrorMessage());
+      } catch(Exception ex) {
+        ShowErrorMessage(ex.ErrorMessage());
       }
 
     }

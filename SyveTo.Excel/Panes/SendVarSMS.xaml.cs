@@ -189,11 +189,11 @@ namespace SyveTo.Excel.Panes
             // silently.
             try
             {
-                var w = Globals.ThisAddIn.Application.Selection as Range;
+                var selection = Globals.ThisAddIn.Application.Selection as Range;
                 // Zero-based index of the selection's first column, matching the Columns list
-                // built from column 1. For a selection starting in column C (3), si is 2, so
+                // built from column 1. For a selection starting in column C (3), selectedIndex is 2, so
                 // Columns[2], the header of C, is preselected.
-                int si = w.Column - 1;
+                int selectedIndex = selection.Column - 1;
 
 
                 var sheet = Globals.ThisAddIn.Application.ActiveSheet as Worksheet;
@@ -210,8 +210,8 @@ namespace SyveTo.Excel.Panes
                 Model.Columns = new ObservableCollection<string>(cols);
 
 
-                if (si >= 0 && si < Model.Columns.Count)
-                    Model.SelectedMobileNumColumn = Model.Columns[si];
+                if (selectedIndex >= 0 && selectedIndex < Model.Columns.Count)
+                    Model.SelectedMobileNumColumn = Model.Columns[selectedIndex];
                 else
                     Model.SelectedMobileNumColumn = null;
             }
@@ -285,19 +285,19 @@ namespace SyveTo.Excel.Panes
 
         private void lstVars_Click(object sender, MouseButtonEventArgs e)
         {
-            var vn = Model.SelectedVarColumn;
+            var column = Model.SelectedVarColumn;
 
-            if (vn == null) return;
+            if (column == null) return;
             // Replaces the text selection (or inserts at the caret) with the placeholder. Column
             // "Name" gives " {Name} ". The doubled braces are string.Format escapes.
-            tbxBody.SelectedText = string.Format(" {{{0}}} ", vn);
+            tbxBody.SelectedText = string.Format(" {{{0}}} ", column);
         }
 
         private void btnPreview_Click(object sender, RoutedEventArgs e)
         {
 			// IndexOf gives the zero-based column index, or -1 when no column is chosen. With
 			// duplicate header texts, it gives the first matching column.
-			var w = new PreviewVarSMS(this.tbxBody.Text, Model.SelectedMobileNumColumn, Model.Columns.IndexOf(Model.SelectedMobileNumColumn),Model.AllCells)
+			var preview = new PreviewVarSMS(this.tbxBody.Text, Model.SelectedMobileNumColumn, Model.Columns.IndexOf(Model.SelectedMobileNumColumn),Model.AllCells)
 			{
 				WindowStartupLocation = WindowStartupLocation.CenterOwner,
 				ShowInTaskbar = false,
@@ -310,11 +310,11 @@ namespace SyveTo.Excel.Panes
 				// Owning the dialog by the Excel window's HWND lets CenterOwner work. If this
 				// fails, the dialog still shows, unowned.
 				dynamic owner = Globals.ThisAddIn.Application.ActiveWindow;
-				var ih = new WindowInteropHelper(w);
-				ih.Owner = new IntPtr(owner.Hwnd);
+				var helper = new WindowInteropHelper(preview);
+				helper.Owner = new IntPtr(owner.Hwnd);
 			}
 			catch { }
-			w.ShowDialog();
+			preview.ShowDialog();
         }
 
         private void btnFixNumbers_Click(object sender, RoutedEventArgs e)
@@ -411,13 +411,13 @@ namespace SyveTo.Excel.Panes
             // Take the callback and clear the field before running it, so a second OK click can't
             // send the same request again. A new callback exists only after the next AddNewSender
             // call.
-            var f = onAddNewSenderOK; onAddNewSenderOK = null;
+            var onOk = onAddNewSenderOK; onAddNewSenderOK = null;
 
             Exts.Fade(gdAddNewSender, false, 0);
 
 			
 
-			if (f != null) f();
+			if (onOk != null) onOk();
         }
 
         private void btnMessageYes_Click(object sender, RoutedEventArgs e)
