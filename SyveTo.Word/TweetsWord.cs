@@ -79,8 +79,8 @@ namespace SyveTo.Word
                 // can have only one parent, so it must be freed before a later pane can host it
                 // again.
                 var hosts = pane.Control.Controls.OfType<ElementHost>().ToList();
-                foreach (var ehost in hosts)
-                    ehost.Child = null;
+                foreach (var elementHost in hosts)
+                    elementHost.Child = null;
             }
             catch
             {
@@ -182,8 +182,8 @@ namespace SyveTo.Word
             SetLoginButtonLabel();
             lblBalance.Label = string.Format("الرصيد : {0}", response.balance);
             lblUserName.Label = string.Format("الاسم : {0}", response.name);
-            btnBALANCE.Label = response != null ? ((object)response.balance).ToStrEx() : null;
-            btnUSER.Label = loginInfo != null ? ((object)loginInfo.user).ToStrEx() : null;
+            btnBALANCE.Label = response != null ? response.balance.ToStrEx() : null;
+            btnUSER.Label = loginInfo != null ? loginInfo.user.ToStrEx() : null;
             grpBALANCE.Visible = true;
             // After a successful login every pane is closed, including the login pane itself.
             HideAllPanes();
@@ -220,21 +220,21 @@ namespace SyveTo.Word
         private void ShowControl(System.Windows.Controls.UserControl control, int width, string title)
         {
             title = "SyveTo";
-            var active = Globals.ThisAddIn.Application.ActiveWindow;
-            var activeWindow = active;
+            var activeWindow = Globals.ThisAddIn.Application.ActiveWindow;
+            var paneWindow = activeWindow;
             foreach (var pane in Globals.ThisAddIn.CustomTaskPanes.ToList())
             {
                 try
                 {
                     if (pane.Visible)
                     {
-                        activeWindow = pane.Window;
+                        paneWindow = pane.Window;
 
                         // A visible pane counts as "this window" either by object identity or by a
                         // matching Hwnd. Two interop wrappers for the same Word window need not be
                         // the same object.
-                        if (activeWindow == active ||
-                             activeWindow.Hwnd == active.Hwnd)
+                        if (paneWindow == activeWindow ||
+                             paneWindow.Hwnd == activeWindow.Hwnd)
                         {
                             // This relies on the layout built below, where the ElementHost is the
                             // pane's first control. If another shape throws, the empty catch skips
@@ -258,9 +258,9 @@ namespace SyveTo.Word
             {
                 // A WPF element can have only one logical parent. A control still held by a
                 // DockPanel must be released before it becomes the host's Child.
-                var dockp = control.Parent as System.Windows.Controls.DockPanel;
-                if (dockp != null)
-                    dockp.Children.Clear();
+                var dockPanel = control.Parent as System.Windows.Controls.DockPanel;
+                if (dockPanel != null)
+                    dockPanel.Children.Clear();
 
                 // All existing panes are removed first, so at most one add-in pane exists after
                 // this method runs.
@@ -275,7 +275,7 @@ namespace SyveTo.Word
                 // The new pane is bound to the window that was active on entry, not to any window
                 // found in the loop above.
                 pane = Globals.ThisAddIn.CustomTaskPanes.Add(
-                         userControl, title, active);
+                         userControl, title, activeWindow);
 
 
                 // Hiding the pane (including from its close button) releases the shared control,
@@ -495,33 +495,33 @@ namespace SyveTo.Word
 
         private void btnDownload_Click(object sender, RibbonControlEventArgs e)
         {
-            var wndow = new ExportGroups();
+            var window = new ExportGroups();
             // Groups are loaded once the dialog is shown. A failure is swallowed so the dialog
             // still opens.
-            wndow.OnShown += () =>
+            window.OnShown += () =>
             {
                 try
                 {
-                    wndow.RefreshGroups();
+                    window.RefreshGroups();
                 }
                 catch { }
             };
             try
             {
-                var wr = OfficeAppInstance.Instance.ActiveWindowHandle;
+                var handle = OfficeAppInstance.Instance.ActiveWindowHandle;
                 // The dialog is owned by the Word window and centered over it. If the handle
                 // cannot be used, it falls back to centering on the screen.
-                new System.Windows.Interop.WindowInteropHelper(wndow).Owner = wr;
-                wndow.WindowStartupLocation =
+                new System.Windows.Interop.WindowInteropHelper(window).Owner = handle;
+                window.WindowStartupLocation =
                     System.Windows.WindowStartupLocation.CenterOwner;
             }
             catch
             {
-                wndow.WindowStartupLocation =
+                window.WindowStartupLocation =
                     System.Windows.WindowStartupLocation.CenterScreen;
             }
 
-            wndow.ShowDialog();
+            window.ShowDialog();
         }
         public void RaiseInvalidVersion()
         {

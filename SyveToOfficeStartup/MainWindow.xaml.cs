@@ -45,10 +45,10 @@ namespace SyveToOfficeStartup
             // Every image wired to this handler must carry a DropShadowBitmapEffect, or the As
             // cast fails here.
             var effect = sender.As<Image>().BitmapEffect.As<DropShadowBitmapEffect>();
-            ColorAnimation ca = new ColorAnimation();
-            ca.To = Colors.Black;
-            ca.Duration = TimeSpan.FromSeconds(500.0 / 1000.0);
-            effect.BeginAnimation(DropShadowBitmapEffect.ColorProperty, ca);
+            ColorAnimation animation = new ColorAnimation();
+            animation.To = Colors.Black;
+            animation.Duration = TimeSpan.FromSeconds(500.0 / 1000.0);
+            effect.BeginAnimation(DropShadowBitmapEffect.ColorProperty, animation);
         
         }
 
@@ -56,10 +56,10 @@ namespace SyveToOfficeStartup
         {
 
             var effect = sender.As<Image>().BitmapEffect.As<DropShadowBitmapEffect>();
-            ColorAnimation ca = new ColorAnimation();
-            ca.To = Colors.Transparent;
-            ca.Duration = TimeSpan.FromSeconds(500.0 / 1000.0);
-            effect.BeginAnimation(DropShadowBitmapEffect.ColorProperty, ca);
+            ColorAnimation animation = new ColorAnimation();
+            animation.To = Colors.Transparent;
+            animation.Duration = TimeSpan.FromSeconds(500.0 / 1000.0);
+            effect.BeginAnimation(DropShadowBitmapEffect.ColorProperty, animation);
 
         }
 
