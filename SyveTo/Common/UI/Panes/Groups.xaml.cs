@@ -565,16 +565,16 @@ namespace SyveTo.Common.UI.Panes
         {
             var imEx = new ImportExcelContacts();
 
-            var gr = this.tree?.Items?.OfType<ItemGroup>().SelectMany(group => group.Recurse(x => x.Items.Select(v => v as ItemGroup).Where(v => v != null)))
+            var groups = this.tree?.Items?.OfType<ItemGroup>().SelectMany(group => group.Recurse(x => x.Items.Select(v => v as ItemGroup).Where(v => v != null)))
                 .Where(x => x._native != null).ToList();
 
-            if (gr == null || gr.Count == 0)
+            if (groups == null || groups.Count == 0)
             {
                 this.ShowErrorMessage(isAr ? "لا يمكن استيراد جهات الاتصال الى مجموع الاسماء غير المصنفة الرجاء اضافة مجموعة جديدة !" : "Can not import contact to the unclassified contacts");
                 return;
             }
 
-            imEx.ViewModel.Groups = gr;
+            imEx.ViewModel.Groups = groups;
 
             // Failing to set the owner window is ignored and the dialog still opens.
             try

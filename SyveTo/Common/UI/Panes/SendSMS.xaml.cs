@@ -66,13 +66,13 @@ namespace SyveTo.Common.UI.Panes
             // second brings it to 0 and runs done, so the wait overlay closes or the errors show
             // only after both finish.
             var count = 2;
-            var loc = new object();
+            var counterLock = new object();
 
             var errors = new List<string>();
             // Both callbacks can add errors, so the list is locked. Null entries from onError are
             // filtered out later by the IsEmpty check.
             Action<string> addError = error => { lock (errors) errors.Add(error); };
-            Func<int> decrease = () => { lock (loc) return --count; };
+            Func<int> decrease = () => { lock (counterLock) return --count; };
 
             Action done = () =>
             {
@@ -188,11 +188,11 @@ namespace SyveTo.Common.UI.Panes
             Exts.Fade(gdWait, true, 0);
 
             var count = 1;
-            var loc = new object();
+            var counterLock = new object();
 
             var errors = new List<string>();
             Action<string> addError = error => { lock (errors) errors.Add(error); };
-            Func<int> decrease = () => { lock (loc) { return --count; } };
+            Func<int> decrease = () => { lock (counterLock) { return --count; } };
 
             Action done = () =>
             {
@@ -312,11 +312,11 @@ namespace SyveTo.Common.UI.Panes
         {
             // The callback is cleared before it runs so one dismissal cannot trigger it twice. It
             // can set a new callback for the next message.
-            var event_ = onMessageDismiss;
+            var action = onMessageDismiss;
             onMessageDismiss = null;
             Exts.Fade(gdMessage, false, 0);
-            if (event_ != null)
-                event_();
+            if (action != null)
+                action();
         }
 
         private IEnumerable<string> GetTextValue<T, TObj>(IEnumerable<T> list, Func<T, TObj> cast, Func<TObj, string> getTextValue)
@@ -422,11 +422,11 @@ namespace SyveTo.Common.UI.Panes
             }
 
             var count = 1;
-            var loc = new object();
+            var counterLock = new object();
 
             var errors = new List<string>();
             Action<string> addError = error => { lock (errors) errors.Add(error); };
-            Func<int> decrease = () => { lock (loc) return --count; };
+            Func<int> decrease = () => { lock (counterLock) return --count; };
 
             Action done = () =>
             {
@@ -564,11 +564,11 @@ namespace SyveTo.Common.UI.Panes
 
         private void btnDoNewSender_Click(object sender, RoutedEventArgs e)
         {
-            var event_ = onAddNewSenderOK;
+            var action = onAddNewSenderOK;
             onAddNewSenderOK = null;
             Exts.Fade(gdAddNewSender, false, 0);
-            if (event_ != null)
-                event_();
+            if (action != null)
+                action();
         }
 
         private void btnMessageNo_Click(object sender, RoutedEventArgs e)
@@ -579,11 +579,11 @@ namespace SyveTo.Common.UI.Panes
 
         private void btnMessageYes_Click(object sender, RoutedEventArgs e)
         {
-            var event_ = onYes;
+            var action = onYes;
             onYes = null;
             Exts.Fade(gdMessageYesNo, false, 0);
-            if (event_ != null)
-                event_();
+            if (action != null)
+                action();
         }
     }
 }
